@@ -1,0 +1,28 @@
+using BelreLio.UI.Exceptions;
+
+namespace BelreLio.UI.Components
+{
+	/// <summary>
+	/// This item type is an ExtendedTextEdit object in memory before being loaded as part of the SAP GUI.
+	/// </summary>
+	internal class ExtendedTextMemory : IExtendedTextEdit
+	{
+		#region Variables
+		/// <summary>
+		/// Scrollbar type to be used when the text is entered.
+		/// </summary>
+		protected ExtendedTextEdit.ScrollBarType scrollBars = ExtendedTextEdit.ScrollBarType.Vertical;
+		#endregion
+
+		#region IExtendedTextEdit implementation
+		/// <summary>
+		/// Held only in memory, and defaults to vertical until set.
+		/// </summary>
+		public ExtendedTextEdit.ScrollBarType ScrollBars
+		{
+            get { return this.scrollBars; }
+            set { this.scrollBars = value; }
+        }
+		#endregion
+	}
+}

@@ -1,0 +1,16 @@
+using SAPbouiCOM;
+
+namespace BelreLio.UI.Components
+{
+    /// <summary>
+    /// Adds nothing to the base cell. Note the constructor takes column first, then row.
+    /// </summary>
+    class TextEditGridCellSAP : GridCellSAP, ITextEditGridCell
+    {
+        public TextEditGridCellSAP(SAPbouiCOM.GridColumn column, int rowIndex)
+            : base(rowIndex, column)
+        {
+
+        }
+    }
+}

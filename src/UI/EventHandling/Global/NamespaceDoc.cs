@@ -1,0 +1,9 @@
+namespace BelreLio.UI.EventHandling.Global
+{
+	/// <summary>
+	/// Global events subnamespace.
+	/// </summary>
+	class NamespaceDoc
+	{
+	}
+}
