@@ -114,7 +114,7 @@ namespace BelreLio.DI
 
             // FinalReleaseComObject frees the COM object at once instead of waiting for a
             // collection; the collect afterwards clears any wrappers still pending.
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUT);
+            ComObjects.FinalRelease(oUT);
             oUT = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
@@ -145,7 +145,7 @@ namespace BelreLio.DI
 
             oRS.DoQuery(query);
             String resultValue = (string)oRS.Fields.Item("ALIASID").Value;
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oRS);
+            ComObjects.FinalRelease(oRS);
             oRS = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
@@ -248,7 +248,7 @@ namespace BelreLio.DI
                     tableName, fieldName, description, type.ToString(), editSize, linkedTable),
                 Debug.DebugLevel.Debug);
 
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUserFieldMD);
+                ComObjects.FinalRelease(oUserFieldMD);
                 oUserFieldMD = null;
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
@@ -298,7 +298,7 @@ namespace BelreLio.DI
             else if (res != 0)
             {
                 // This failure path releases the object itself before throwing.
-                System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUT);
+                ComObjects.FinalRelease(oUT);
                 oUT = null;
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
@@ -309,7 +309,7 @@ namespace BelreLio.DI
                 Debug.WriteMessage("Table removed: tableName(" + tableName + ")", Debug.DebugLevel.Debug);
             }
 
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUT);
+            ComObjects.FinalRelease(oUT);
             oUT = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
@@ -379,7 +379,7 @@ namespace BelreLio.DI
                 }
                 finally
                 {
-                    System.Runtime.InteropServices.Marshal.FinalReleaseComObject(qte);
+                    ComObjects.FinalRelease(qte);
                     qte = null;
                     GC.WaitForPendingFinalizers();
                     GC.Collect();
@@ -443,7 +443,7 @@ namespace BelreLio.DI
                 throw new Exception("Data in Table " + tableName + " not added: " + B1Connector.GetB1Connector().Company.GetLastErrorDescription() + " " + B1Connector.GetB1Connector().Company.GetLastErrorCode());
             }
 
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUserTable);
+            ComObjects.FinalRelease(oUserTable);
             oUserTable = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
@@ -511,7 +511,7 @@ namespace BelreLio.DI
 
             }
 
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oUserTable);
+            ComObjects.FinalRelease(oUserTable);
             oUserTable = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
@@ -542,7 +542,7 @@ namespace BelreLio.DI
             fieldName = "U_" + fieldName;
             oRS.DoQuery("SELECT FIELDID FROM CUFD WHERE TABLEID = '" + EscapeLiteral(isSystem ? tableName : "@" + tableName) + " ' AND ALIASID = '" + EscapeLiteral(fieldName) + "'");
             int resultValue = (int)oRS.Fields.Item("FIELDID").Value;
-            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(oRS);
+            ComObjects.FinalRelease(oRS);
             oRS = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();

@@ -17,7 +17,7 @@ namespace BelreLio.Messaging
     /// Usage: StatusBar.WriteSucess("Here is a success"), StatusBar.Write("Here is a success"), 
     ///        StatusBar.WriteWarning("Here is a success"), or StatusBar.WriteError("Here is a success").
     /// </summary>
-    public static class StatusBar
+    public static partial class StatusBar
     {
         /// <summary>
         /// Class that is used to rotate dots to indicate the system is running.
@@ -306,60 +306,16 @@ namespace BelreLio.Messaging
         {
             Short = 5,
             Medium = 20,
-            Long = 50
+            Long = 50,
+            /// <summary>
+            /// Same as Short; the other spelling of the name.
+            /// </summary>
+            SHORT = Short,
+            /// <summary>
+            /// Same as Long; the other spelling of the name.
+            /// </summary>
+            LONG = Long
         }
         #endregion  //  PUBLIC VARIABLES.
-
-        #region WRITE_SUCCESS   MEHTODS
-        /// <summary>
-        /// The name is spelled this way, and callers use this spelling. The one-argument overloads
-        /// pass MessageTime.Short to Global.StatusBar.
-        /// </summary>
-        public static void WriteSucess(string text)
-        {
-            Global.StatusBar.WriteSucess(text, MessageTime.Short);
-        }
-        public static void WriteSucess(string text, MessageTime messageTime)
-        {
-            Global.StatusBar.WriteSucess(text, messageTime);
-        }
-        #endregion  //  WRITE_SUCCESS   MEHTODS.
-
-        #region WRITE     MEHTODS
-        public static void Write(string text)
-        {
-            Global.StatusBar.Write(text, MessageTime.Short);
-        }
-        public static void Write(string text, MessageTime messageTime)
-        {
-            Global.StatusBar.Write(text, messageTime);
-        }
-        #endregion  //  WRITE     MEHTODS.
-
-        #region WRITE_WARNING   METHODS
-        public static void WriteWarning(string text)
-        {
-            Global.StatusBar.WriteWarning(text, MessageTime.Short);
-        }
-        public static void WriteWarning(string text, MessageTime messageTime)
-        {
-            Global.StatusBar.WriteWarning(text, messageTime);
-        }
-        #endregion  //  WRITE_WARNING   METHODS.
-
-        #region WRITE_ERROR METHODS
-        /// <summary>
-        /// Every write goes through Global.StatusBar, including the rotator's updates, which come
-        /// from its worker thread.
-        /// </summary>
-        public static void WriteError(string text)
-        {
-                Global.StatusBar.WriteError(text, MessageTime.Short);
-        }
-        public static void WriteError(string text, MessageTime messageTime)
-        {
-            Global.StatusBar.WriteError(text, messageTime);
-        }
-        #endregion  //  WRITE_ERROR METHODS.
     }
 }

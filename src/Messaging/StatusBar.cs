@@ -7,14 +7,8 @@ namespace BelreLio.Messaging
     /// Class for "SBO Statusbar messages", which are automatically hidden.
     /// Functions are thread safe.
     /// </summary>
-    public static class StatusBar
+    public static partial class StatusBar
     {
-        /// <summary>
-        /// Message duration time alias.
-        /// </summary>
-        public enum MessageTime { SHORT = 7, LONG = 20 }
-        
-        
         /// <summary>
         /// Writes a success-message to the statusbar.
         /// </summary>

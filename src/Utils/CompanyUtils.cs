@@ -137,7 +137,7 @@ namespace BelreLio.Utils
 
             // The SqlCommand is chosen only when DbType is SQL. Otherwise the command prepared
             // with '?' markers is run.
-            using(var reader = B1Connector.GetB1Connector().ExecuteReader(Global.DbType == Global.DATABASE.SQL ? sqlCommand : command))
+            using(var reader = B1Connector.GetB1Connector().ExecuteReader(Global.DbType == Global.DATABASE.MS_SQL ? sqlCommand : command))
             {
                 // Only the first matching row is used.
                 if(reader.Read())

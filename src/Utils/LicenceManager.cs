@@ -115,7 +115,7 @@ namespace BelreLio.Utils {
             }
             //can throw an exception anywhere
             try {
-                if(Global.DbType == Global.DATABASE.MSSQL) {
+                if(Global.DbType == Global.DATABASE.MS_SQL) {
                     SqlCommand sqlCmd = new SqlCommand(stmt);
                     sqlCmd.Parameters.AddWithValue("@prmSAPKey", B1Connector.GetB1Connector().SAPKey);
                     using(SqlDataReader r = B1Connector.GetB1Connector().ExecuteQuery(sqlCmd)) {
@@ -250,7 +250,7 @@ namespace BelreLio.Utils {
                 // On-demand files use a different root element per database type. In them, the
                 // first version 1.0 configuration must be of type ON_DEMAND, and a configuration
                 // must name the current company database. Otherwise no module is licensed.
-                if (Global.IsB1OnDemand && Global.DbType == Global.DATABASE.MSSQL) {
+                if (Global.IsB1OnDemand && Global.DbType == Global.DATABASE.MS_SQL) {
                     baseNode = "/licences_ONDEMAND/licence";
                     string fullpath = "/licences_ONDEMAND/configuration[@version='1.0'][1][licenceType='ON_DEMAND'][1]/../configuration[database='@@dbName'][1]/database";
                     fullpath = fullpath.Replace("@@dbName", ((SAPbobsCOM.Company)B1Connector.GetB1Connector().Company).CompanyDB);

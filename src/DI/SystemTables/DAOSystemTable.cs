@@ -237,7 +237,7 @@ namespace BelreLio.DI.SystemTables
                     {
                         // The COM recordset is released and collected right away rather than left
                         // to the finalizer.
-                        Marshal.FinalReleaseComObject(rs);
+                        ComObjects.FinalRelease(rs);
                         rs = null;
                         GC.WaitForPendingFinalizers();
                         GC.Collect();

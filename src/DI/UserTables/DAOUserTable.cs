@@ -139,7 +139,7 @@ namespace BelreLio.DI.UserTables
                         query = Hana.ConvertSqlQuery2HanaQuery(query);
                     }
 
-                    using (System.Data.Common.DbDataReader res = BelreLio.DBConnection.B1Connector.GetB1Connector().ExecuteReader(query))
+                    using (System.Data.Common.DbDataReader res = BelreLio.B1Connector.GetB1Connector().ExecuteReader(query))
                     {
                         //do nothing but proof if data base exists
                     }
@@ -162,7 +162,7 @@ namespace BelreLio.DI.UserTables
                     {
                         // Releases the COM recordset at once instead of waiting for the finaliser.
                         // The forced collection clears any remaining runtime wrappers.
-                        Marshal.FinalReleaseComObject(res);
+                        ComObjects.FinalRelease(res);
                         res = null;
                         GC.WaitForPendingFinalizers();
                         GC.Collect();
@@ -382,7 +382,7 @@ namespace BelreLio.DI.UserTables
                     query = Hana.ConvertSqlQuery2HanaQuery(query);
                 }
 
-                using (System.Data.Common.DbDataReader res = BelreLio.DBConnection.B1Connector.GetB1Connector().ExecuteReader(query))
+                using (System.Data.Common.DbDataReader res = BelreLio.B1Connector.GetB1Connector().ExecuteReader(query))
                 {
                     while (res.Read())
                     {
@@ -455,7 +455,7 @@ namespace BelreLio.DI.UserTables
                 }
                 finally
                 {
-                    Marshal.FinalReleaseComObject(res);
+                    ComObjects.FinalRelease(res);
                     res = null;
                     GC.WaitForPendingFinalizers();
                     GC.Collect();
@@ -485,7 +485,7 @@ namespace BelreLio.DI.UserTables
             // Unlike GetByWhereClause, this path does not look at the transaction state.
             if (BelreLio.DBConnection.SqlConnector.IsSqlConnectorInitialised)
             {
-                using (System.Data.Common.DbDataReader res = BelreLio.DBConnection.B1Connector.GetB1Connector().ExecuteReader(query))
+                using (System.Data.Common.DbDataReader res = BelreLio.B1Connector.GetB1Connector().ExecuteReader(query))
                 {
                     while (res.Read())
                     {
@@ -511,7 +511,7 @@ namespace BelreLio.DI.UserTables
                     res.MoveNext();
                 }
 
-                Marshal.FinalReleaseComObject(res);
+                ComObjects.FinalRelease(res);
                 res = null;
                 GC.WaitForPendingFinalizers();
                 GC.Collect();

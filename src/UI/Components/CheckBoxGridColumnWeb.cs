@@ -7,7 +7,7 @@ namespace BelreLio.UI.Components {
     /// Check box view of a grid column; shared settings go to the owning column.
     /// </summary>
     internal class CheckBoxGridColumnWeb : GridColumnWeb, ICheckBoxGridColumn, IGridColumn {
-        public CheckBoxGridColumnWeb(GridColumnWeb belongsTo, DataColumn dataColumn, Form form, Grid grid)
+        public CheckBoxGridColumnWeb(GridColumnWeb belongsTo, System.Data.DataColumn dataColumn, Form form, Grid grid)
             : base(belongsTo, dataColumn, form, grid) {
         }
 

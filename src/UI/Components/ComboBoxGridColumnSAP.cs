@@ -34,6 +34,33 @@ namespace BelreLio.UI.Components
             }
         }
 
+        public ComboBoxGridColumn.DisplayTypes DisplayType
+        {
+            get
+            {
+                return (ComboBoxGridColumn.DisplayTypes)((SAPbouiCOM.ComboBoxColumn)sapGridColumn).DisplayType;
+            }
+            set
+            {
+                ((SAPbouiCOM.ComboBoxColumn)sapGridColumn).DisplayType = (SAPbouiCOM.BoComboDisplayType)value;
+            }
+        }
+
+        /// <summary>
+        /// Wrapped from the client's valid values on first read and reused afterwards.
+        /// </summary>
+        public ValidValues ValidValues
+        {
+            get
+            {
+                if (validValues == null)
+                {
+                    validValues = ValidValues.GetFromSAPObject(((SAPbouiCOM.ComboBoxColumn)sapGridColumn).ValidValues);
+                }
+                return validValues;
+            }
+        }
+
         public override GridColumn.Types Type
         {
             get

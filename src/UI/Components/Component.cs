@@ -1,6 +1,5 @@
 using System.Xml;
 using SAPbouiCOM;
-using BelreLio.Tools.Internal;
 
 namespace BelreLio.UI.Components
 {

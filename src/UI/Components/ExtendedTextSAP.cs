@@ -25,8 +25,8 @@ namespace BelreLio.UI.Components
 		{
 			// Reads and writes the edit text held by the base class. No scroll bar setting is kept
 			// here.
-			get { return this.sapEditText.ScrollBars; }
-			set { this.sapEditText.ScrollBars = value; }
+			get { return (ExtendedTextEdit.ScrollBarType)this.sapEditText.ScrollBars; }
+			set { this.sapEditText.ScrollBars = (SAPbouiCOM.BoScrollBars)value; }
 		}
         #endregion
 	}

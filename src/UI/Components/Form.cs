@@ -341,7 +341,7 @@ namespace BelreLio.UI.Components
             {
                 // Only allowed in the fat client. Every other view throws, including the
                 // DisposeForm path.
-                if (Global.View != Global.ViewState.FAT_CLIENT)
+                if (Global.View != Global.ViewState.SAP)
                 {
                     throw new OperationNotAllowedException("Can not set SAP object in Web mode");
                 }

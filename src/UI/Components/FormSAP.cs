@@ -445,7 +445,7 @@ namespace BelreLio.UI.Components
         /// </summary>
         public Form.FormBorderStyle BorderStyle
         {
-            get { return sapForm.BorderStyle; }
+            get { return (Form.FormBorderStyle)sapForm.BorderStyle; }
             // The border style is fixed once the form is loaded, so setting it always throws, even
             // when the value is unchanged.
             set { throw new OperationNotAllowedException("Cannot set the borderstyle when the form already exists in SAP!"); }
@@ -644,7 +644,7 @@ namespace BelreLio.UI.Components
         {
             get
             {
-                return sapForm.Mode;
+                return (ModeComponent.FormModes)sapForm.Mode;
             }
             set
             {
@@ -652,7 +652,7 @@ namespace BelreLio.UI.Components
                 // it was.
                 if (value == ModeComponent.FormModes.ALL)
                     throw new ArgumentException("Mode ALL can not be assigned to a form. Mode All can only be used for events.");
-                sapForm.Mode = value;
+                sapForm.Mode = (BoFormMode)value;
             }
         }
 
@@ -686,11 +686,11 @@ namespace BelreLio.UI.Components
         {
             get
             {
-                return sapForm.State;
+                return (Form.FormStateEnum)sapForm.State;
             }
             set
             {
-                sapForm.State = value;
+                sapForm.State = (BoFormStateEnum)value;
             }
         }
 

@@ -311,7 +311,7 @@ namespace BelreLio.UI.Components
 			set
 			{
 				// We are not allowed to set an SAP object from the web...
-				if (Global.View != Consts.View.NATIVE)
+				if (Global.View != Global.ViewState.SAP)
 					throw new OperationNotAllowedException("Can not set SAP object in Web mode");
 
 				// The base item takes the SAP object first. The internal grid built in the

@@ -44,7 +44,7 @@ namespace BelreLio.UI.Components {
                 rowIndex,
                 eventType,
                 false,
-                BelreLio.UI.ModeComponent.FormModes.ALL,
+                ModeComponent.FormModes.ALL,
                 true
             );
         }

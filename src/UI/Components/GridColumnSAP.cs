@@ -286,7 +286,7 @@ namespace BelreLio.UI.Components
         /// </summary>
         public void Sort(GridColumn.Sorting sortBy)
         {
-            if(sortBy == GridColumn.Sorting.DESC)
+            if(sortBy == GridColumn.Sorting.DESCENDING)
                 sapGridColumn.TitleObject.Sort(BoGridSortType.gst_Descending);
             else
                 sapGridColumn.TitleObject.Sort(BoGridSortType.gst_Ascending);

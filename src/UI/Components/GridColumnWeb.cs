@@ -15,7 +15,7 @@ namespace BelreLio.UI.Components {
         protected bool affectsFormMode=true;
         protected GridColumnWeb belongsTo;
         protected Color backgroundColor=Color.Empty;
-        protected DataColumn dataColumn;
+        protected System.Data.DataColumn dataColumn;
         protected string description="";
         protected bool editable=true;
         protected int fontsize=-1;
@@ -31,7 +31,7 @@ namespace BelreLio.UI.Components {
         protected Form form;
         protected Grid grid;
 
-        public GridColumnWeb(GridColumnWeb belongsTo, DataColumn dataColumn, Form form, Grid grid) {
+        public GridColumnWeb(GridColumnWeb belongsTo, System.Data.DataColumn dataColumn, Form form, Grid grid) {
             this.belongsTo=belongsTo;
             this.dataColumn=dataColumn;
             this.form=form;
@@ -64,7 +64,7 @@ namespace BelreLio.UI.Components {
                 -1,
                 eventType,
                 false,
-                BelreLio.UI.ModeComponent.FormModes.ALL,
+                ModeComponent.FormModes.ALL,
                 true
             );
         }

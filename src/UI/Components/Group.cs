@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using SAPbouiCOM;
 using SAPbobsCOM;
 using System.Xml;
-using BelreLio.Interfaces;
 
 namespace BelreLio.UI.Components
 {

@@ -6,7 +6,6 @@ using System.Xml;
 using BelreLio.UI.Exceptions;
 using BelreLio.UI.ItemBase;
 using BelreLio.UI.EventHandling.ItemEvents;
-using BelreLio.UI.Managers;
 using BelreLio.Utils;
 
 namespace BelreLio.UI.Components

@@ -37,7 +37,7 @@ namespace BelreLio.UI.Components
 		/// <returns>A Label.</returns>
 		public static Label CreateNew()
 		{
-			return UI.Global.Factories.Label_CreateNew();
+			return Global.Factories.Label_CreateNew();
 		}
 
 		/// <summary>
@@ -47,7 +47,7 @@ namespace BelreLio.UI.Components
 		/// <returns>A Label.</returns>
 		public static Label CreateNew(string uniqueId)
 		{
-			return UI.Global.Factories.Label_CreateNew(uniqueId);
+			return Global.Factories.Label_CreateNew(uniqueId);
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace BelreLio.UI.Components
 		/// <returns>A Label.</returns>
 		public static Label GetFromUID(Form form, string uniqueId)
 		{
-			return UI.Global.Factories.Label_GetFromUID(form, uniqueId);
+			return Global.Factories.Label_GetFromUID(form, uniqueId);
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace BelreLio.UI.Components
 			set
 			{
 				// We are not allowed to set an SAP object from the web...
-				if (Global.View != Consts.View.NATIVE)
+				if (Global.View != Global.ViewState.SAP)
 					throw new OperationNotAllowedException("Can not set SAP object in Web mode");
 
 				// The base item takes the SAP object before the internal label is rebuilt. Value

@@ -4,8 +4,6 @@ namespace BelreLio.UI.Components
 	using System;
 	using BelreLio.Utils;
 	using BelreLio.UI;
-	using BelreLio.Data;
-	using Config;
 	using System.Xml;
 	using System.IO;
 	using System.Collections.Generic;

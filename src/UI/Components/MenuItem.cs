@@ -1,8 +1,6 @@
 namespace BelreLio.UI.Components
 {
     using System;
-    using Expressions;
-    using Config;
     using BelreLio.UI.Components.Factories;
     using System.Xml;
 

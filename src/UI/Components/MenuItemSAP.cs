@@ -146,7 +146,7 @@ namespace BelreLio.UI.Components
 		/// </summary>
 		public MenuItem.MenuType Type
 		{
-			get { return this.sapMenu.Type; }
+			get { return (MenuItem.MenuType)this.sapMenu.Type; }
 			// Type is fixed once the entry exists in the client.
 			set { throw new OperationNotAllowedException("Operation not allowed if the menu item is already loaded in SAP."); }
 		}

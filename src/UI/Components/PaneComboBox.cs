@@ -3,7 +3,6 @@ using System.Xml;
 using BelreLio.UI.Components;
 using BelreLio.UI.EventHandling.ItemEvents;
 using BelreLio.UI.Exceptions;
-using BelreLio.Util;
 
 namespace BelreLio.UI.Components
 {

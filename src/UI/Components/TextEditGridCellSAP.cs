@@ -3,7 +3,7 @@ using SAPbouiCOM;
 namespace BelreLio.UI.Components
 {
     /// <summary>
-    /// Adds nothing to the base cell. Note the constructor takes column first, then row.
+    /// Adds PressLink to the base cell. Note the constructor takes column first, then row.
     /// </summary>
     class TextEditGridCellSAP : GridCellSAP, ITextEditGridCell
     {
@@ -11,6 +11,14 @@ namespace BelreLio.UI.Components
             : base(rowIndex, column)
         {
 
+        }
+
+        /// <summary>
+        /// Presses the link arrow of this row's cell in the client.
+        /// </summary>
+        public void PressLink()
+        {
+            ((SAPbouiCOM.EditTextColumn)column).PressLink(rowIndex);
         }
     }
 }

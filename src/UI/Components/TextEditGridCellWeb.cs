@@ -32,7 +32,7 @@ namespace BelreLio.UI.Components {
                 rowIndex,
                 SAPbouiCOM.BoEventTypes.et_MATRIX_LINK_PRESSED,
                 false,
-                BelreLio.UI.ModeComponent.FormModes.ALL,
+                ModeComponent.FormModes.ALL,
                 true
             );
         }

@@ -29,6 +29,42 @@ namespace BelreLio.UI.Components
             }
         }
 
+        public string ChooseFromListAlias
+        {
+            get
+            {
+                return ((SAPbouiCOM.EditTextColumn)sapGridColumn).ChooseFromListAlias;
+            }
+            set
+            {
+                ((SAPbouiCOM.EditTextColumn)sapGridColumn).ChooseFromListAlias = value;
+            }
+        }
+
+        public string ChooseFromListUID
+        {
+            get
+            {
+                return ((SAPbouiCOM.EditTextColumn)sapGridColumn).ChooseFromListUID;
+            }
+            set
+            {
+                ((SAPbouiCOM.EditTextColumn)sapGridColumn).ChooseFromListUID = value;
+            }
+        }
+
+        public string LinkObjectType
+        {
+            get
+            {
+                return ((SAPbouiCOM.EditTextColumn)sapGridColumn).LinkedObjectType;
+            }
+            set
+            {
+                ((SAPbouiCOM.EditTextColumn)sapGridColumn).LinkedObjectType = value;
+            }
+        }
+
         public override GridColumn.Types Type
         {
             get

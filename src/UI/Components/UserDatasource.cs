@@ -129,7 +129,7 @@ namespace BelreLio.UI.Components
         {
             // Replacing the internal object is allowed only in the thick client view; any other
             // view throws.
-            if (Global.View != Global.Views.Sap_thick)
+            if (Global.View != Global.ViewState.SAP)
             {
                 throw new OperationNotAllowedException("Can not set SAP object in Web mode");
             }

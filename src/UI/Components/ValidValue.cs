@@ -43,7 +43,7 @@ namespace BelreLio.UI.Components
 			}
 			set
 			{
-				if (Global.View != ViewMode.Desktop)
+				if (Global.View != Global.ViewState.SAP)
 				{
 					throw new Exceptions.OperationNotAllowedException("Can not set SAP object in Web mode");
 				}

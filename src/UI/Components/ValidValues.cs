@@ -141,7 +141,7 @@ namespace BelreLio.UI.Components
         /// </summary>
         internal SAPbouiCOM.ValidValues SAPObject { get { return ((ValidValuesSAP)internalValidValues).SAPObject; } set
         {
-            if (Global.View != Global.Views.Sap_thick)
+            if (Global.View != Global.ViewState.SAP)
             {
                 throw new OperationNotAllowedException("Can not set SAP object in Web mode");
             }

@@ -1109,7 +1109,7 @@ namespace BelreLio.UI.Dialogs
         /// <summary>
         /// Contains a refrence to the result table
         /// </summary>
-        protected DataTable dataTable;
+        protected System.Data.DataTable dataTable;
         /// <summary>
         /// Contains a reference to the query object, which is used to specify the final query
         /// </summary>
@@ -1499,7 +1499,7 @@ namespace BelreLio.UI.Dialogs
 
             //Grids
             this.grid = Grid.CreateNew("grid");
-            this.grid.SelectionMode = multiSelectionPossible ? Grid.SelectionModes.Multi : Grid.SelectionModes.Single;
+            this.grid.SelectionMode = multiSelectionPossible ? Grid.SelectionModes.Auto : Grid.SelectionModes.Single;
 
             this.grid.Left = 5;
             this.grid.Top = lblSearch.Top + this.txtSearch.Height + 5;
@@ -1832,7 +1832,7 @@ namespace BelreLio.UI.Dialogs
                         List<Dictionary<string, string>> result = new List<Dictionary<string, string>>();
                         
                         Dictionary<string, string> values = new Dictionary<string, string>();
-                        foreach (DataColumn col in this.dataTable.Columns)
+                        foreach (System.Data.DataColumn col in this.dataTable.Columns)
                         {
                             values.Add(col.ColumnName, row[col.ColumnName].ToString());
                         }
@@ -1853,7 +1853,7 @@ namespace BelreLio.UI.Dialogs
                         List<Dictionary<string, string>> result = new List<Dictionary<string, string>>();
 
                         Dictionary<string, string> values = new Dictionary<string, string>();
-                        foreach (DataColumn col in this.dataTable.Columns)
+                        foreach (System.Data.DataColumn col in this.dataTable.Columns)
                         {
                             values.Add(col.ColumnName, row[col.ColumnName].ToString());
                         }
@@ -1963,7 +1963,7 @@ namespace BelreLio.UI.Dialogs
             foreach (int selectedRow in selectedRows)
             {
                 Dictionary<string, string> values = new Dictionary<string, string>();
-                foreach (DataColumn col in this.dataTable.Columns)
+                foreach (System.Data.DataColumn col in this.dataTable.Columns)
                 {
                     values.Add(col.ColumnName, dataTable.Rows[selectedRow][col.ColumnName].ToString());
                 }

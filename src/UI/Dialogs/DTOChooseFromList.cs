@@ -89,7 +89,7 @@ namespace BelreLio.UI.Dialogs
         /// <summary>
         /// DataTable
         /// </summary>
-        protected DataTable dataTable = null;
+        protected System.Data.DataTable dataTable = null;
 
         protected List<string> fieldsToShow = null;
 
@@ -312,7 +312,7 @@ namespace BelreLio.UI.Dialogs
             grid = Grid.CreateNew("grid");
             // ROWS allows several selected rows, ROW only one.
             grid.SelectionMode = (multiSelectionPossible) ?
-                Grid.SelectionModes.ROWS : Grid.SelectionModes.ROW;
+                Grid.SelectionModes.Auto : Grid.SelectionModes.Single;
             grid.Left = 5;
             // Grid top = 5 + 14 + 5 = 24, just under the search line.
             grid.Top = l.Top + txtSearch.Height + 5;

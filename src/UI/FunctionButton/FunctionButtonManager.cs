@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using BelreLio.UI;
+using BelreLio.Messaging;
 
 namespace BelreLio.UI.FunctionButton
 {
@@ -139,6 +142,251 @@ namespace BelreLio.UI.FunctionButton
         {
             // Registration is not undone automatically. Remove has to be called.
             FunctionButtonManager.GetManager().RemoveItem(this);
+        }
+    }
+
+    /// <summary>
+    /// Keeps the registered FunctionButtons per form type. A loaded form of such a type gets a
+    /// button for each entry (in a column at its right edge for SideBar, none for NoButton), and a
+    /// right click on it lists every entry in the context menu. Using a button or an entry calls
+    /// the entry's FunctionEvent with a FunctionButtonEvent.
+    /// </summary>
+    internal class FunctionButtonManager
+    {
+        /// <summary>
+        /// The client's menu whose entries the right-click menu shows.
+        /// </summary>
+        private const string ContextMenuUID = "1280";
+        private const int ButtonWidth = 65;
+        private const int ButtonHeight = 19;
+        private const int Margin = 5;
+
+        private static FunctionButtonManager manager;
+
+        // <formtype, buttons>
+        private Dictionary<string, List<FunctionButton>> buttons = new Dictionary<string, List<FunctionButton>>();
+
+        /// <summary>
+        /// Keys of the entries that the last right click added to the context menu, the type of
+        /// the form it was on and the event built from it; Key is set when an entry is chosen.
+        /// </summary>
+        private List<string> contextEntries = new List<string>();
+        private string contextFormType;
+        private FunctionButtonEvent contextEvent;
+
+        private FunctionButtonManager()
+        {
+            // The manager reacts to the client's events only, so it works in the SAP view.
+            Global.ItemEvent += new Global.ItemEventHandler(Global_ItemEvent);
+            Global.RightClickEvent += new Global.RightClickHandler(Global_RightClickEvent);
+            Global.MenuEvent += new Global.MenuEventHandler(Global_MenuEvent);
+        }
+
+        /// <summary>
+        /// The one manager; created, and hooked to the events, on first use.
+        /// </summary>
+        public static FunctionButtonManager GetManager()
+        {
+            if (manager == null)
+            {
+                manager = new FunctionButtonManager();
+            }
+            return manager;
+        }
+
+        /// <summary>
+        /// Registers the button for its form type; forms loaded from now on show it. Adding the
+        /// same object twice keeps one entry.
+        /// </summary>
+        public void AddItem(FunctionButton button)
+        {
+            List<FunctionButton> list;
+            if (!buttons.TryGetValue(button.FormType, out list))
+            {
+                list = new List<FunctionButton>();
+                buttons.Add(button.FormType, list);
+            }
+            if (!list.Contains(button))
+            {
+                list.Add(button);
+            }
+        }
+
+        /// <summary>
+        /// Unregisters the button. A button already placed on an open form stays there but no
+        /// longer raises anything.
+        /// </summary>
+        public void RemoveItem(FunctionButton button)
+        {
+            List<FunctionButton> list;
+            if (buttons.TryGetValue(button.FormType, out list))
+            {
+                list.Remove(button);
+            }
+        }
+
+        /// <summary>
+        /// The registered buttons of a form type in Position order; empty for an unknown type.
+        /// </summary>
+        private List<FunctionButton> GetButtons(string formType)
+        {
+            List<FunctionButton> list;
+            if (formType == null || !buttons.TryGetValue(formType, out list))
+            {
+                return new List<FunctionButton>();
+            }
+            return list.OrderBy(b => b.Position).ToList();
+        }
+
+        private void Global_ItemEvent(string formUID, ref SAPbouiCOM.ItemEvent pVal, ref bool bubbleEvent)
+        {
+            try
+            {
+                if (pVal.BeforeAction)
+                    return;
+
+                if (pVal.EventType == SAPbouiCOM.BoEventTypes.et_FORM_LOAD)
+                {
+                    AddButtons(formUID, GetButtons(pVal.FormTypeEx));
+                }
+                else if (pVal.EventType == SAPbouiCOM.BoEventTypes.et_ITEM_PRESSED)
+                {
+                    foreach (FunctionButton button in GetButtons(pVal.FormTypeEx))
+                    {
+                        if (!button.NoButton && button.Key == pVal.ItemUID && button.FunctionEvent != null)
+                        {
+                            button.FunctionEvent(new FunctionButtonEvent(button.Key, pVal));
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.WriteMessage("FunctionButtonManager - item event: " + e, Debug.DebugLevel.Exception);
+            }
+        }
+
+        /// <summary>
+        /// Places the buttons that are not NoButton on the form: SideBar ones top down at its right
+        /// edge, the others in a row along its bottom, ending at the right edge.
+        /// </summary>
+        private void AddButtons(string formUID, List<FunctionButton> list)
+        {
+            List<FunctionButton> shown = list.Where(b => !b.NoButton).ToList();
+            if (shown.Count == 0)
+                return;
+
+            Components.Form form = Components.Form.GetFormFromUID(formUID);
+            int rowCount = shown.Count(b => !b.SideBar);
+            int row = 0;
+            int side = 0;
+            foreach (FunctionButton fb in shown)
+            {
+                Components.Button button = Components.Button.CreateNew(fb.Key);
+                button.Value = fb.Value;
+                if (!string.IsNullOrEmpty(fb.PicturePath))
+                {
+                    button.ButtonType = Components.Button.ButtonTypes.Image;
+                    button.Image = fb.PicturePath;
+                }
+                button.Width = ButtonWidth;
+                button.Height = ButtonHeight;
+                if (fb.SideBar)
+                {
+                    button.Left = form.ClientWidth - ButtonWidth - Margin;
+                    button.Top = Margin + side * (ButtonHeight + Margin);
+                    side++;
+                }
+                else
+                {
+                    button.Left = form.ClientWidth - (rowCount - row) * (ButtonWidth + Margin);
+                    button.Top = form.ClientHeight - ButtonHeight - Margin;
+                    row++;
+                }
+                form.AddItem(button);
+            }
+            form.Load();
+        }
+
+        /// <summary>
+        /// Before the context menu opens, the entries of the previous right click are removed and
+        /// those of this form's type are added.
+        /// </summary>
+        private void Global_RightClickEvent(ref SAPbouiCOM.ContextMenuInfo eventInfo, ref bool bubbleEvent)
+        {
+            try
+            {
+                if (!eventInfo.BeforeAction)
+                    return;
+
+                Components.MenuItem contextMenu = null;
+                if (contextEntries.Count > 0)
+                {
+                    contextMenu = Components.MenuItem.GetFromUID(ContextMenuUID);
+                    foreach (string key in contextEntries)
+                    {
+                        if (contextMenu.SubMenus.Exists(key))
+                        {
+                            contextMenu.SubMenus.Remove(key);
+                        }
+                    }
+                }
+                contextEntries.Clear();
+                contextEvent = null;
+                contextFormType = null;
+
+                if (buttons.Count == 0)
+                    return;
+
+                FunctionButtonEvent ev = new FunctionButtonEvent(null, eventInfo);
+                List<FunctionButton> list = GetButtons(ev.Form.Type);
+                if (list.Count == 0)
+                    return;
+
+                if (contextMenu == null)
+                {
+                    contextMenu = Components.MenuItem.GetFromUID(ContextMenuUID);
+                }
+                foreach (FunctionButton fb in list)
+                {
+                    Components.MenuItem entry = Components.MenuItem.CreateNew(fb.Key);
+                    entry.Value = fb.Value;
+                    contextMenu.SubMenus.AddMenuItem(entry);
+                    contextEntries.Add(fb.Key);
+                }
+                contextMenu.Load();
+                contextFormType = ev.Form.Type;
+                contextEvent = ev;
+            }
+            catch (Exception e)
+            {
+                Debug.WriteMessage("FunctionButtonManager - right click: " + e, Debug.DebugLevel.Exception);
+            }
+        }
+
+        /// <summary>
+        /// A chosen context entry raises its button's event with the right click it was added for.
+        /// </summary>
+        private void Global_MenuEvent(ref SAPbouiCOM.MenuEvent pVal, ref bool bubbleEvent)
+        {
+            try
+            {
+                if (pVal.BeforeAction || contextEvent == null || !contextEntries.Contains(pVal.MenuUID))
+                    return;
+
+                foreach (FunctionButton button in GetButtons(contextFormType))
+                {
+                    if (button.Key == pVal.MenuUID && button.FunctionEvent != null)
+                    {
+                        contextEvent.Key = button.Key;
+                        button.FunctionEvent(contextEvent);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.WriteMessage("FunctionButtonManager - menu event: " + e, Debug.DebugLevel.Exception);
+            }
         }
     }
 }

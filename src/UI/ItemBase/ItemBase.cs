@@ -18,7 +18,7 @@ namespace BelreLio.UI.ItemBase
             {
                 // Only the construction add-in view connects to the client and registers the
                 // handlers globally. Other views create them unregistered.
-                if (Global.View == ViewType.ConstructionAddIn)
+                if (Global.View == Global.ViewState.SAP)
                 {
                     B1Connector c = B1Connector.GetB1Connector();
                     app = c.Application;

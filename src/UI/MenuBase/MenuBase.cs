@@ -24,7 +24,7 @@ namespace BelreLio.UI.MenuBase
 			try
 			{
 				//	If we're the Menu Server component, we need a hook into the "guts" of SAP (the Application object contained in the B1Connector)
-				if (Global.View == Global.ViewType.Client)
+				if (Global.View == Global.ViewState.SAP)
 				{
 					//	Get a reference to th epersistent SBO Application Object
 					B1Connector connection = B1Connector.GetB1Connector();

@@ -11,17 +11,13 @@ using System.Xml;
 #endregion
 #region Program Files
 using BelreLio;
-using BelreLio.Connectors;
 using BelreLio.Messaging;
 using BelreLio.Utils;
 #endregion
 #endregion
 
 using BelreLio.UI;
-using BelreLio.UI.Components.Forms;
 using BelreLio.UI.Exceptions;
-using BelreLio.UI.Interfaces;
-using BelreLio.UI.Library;
 
 namespace BelreLio.UI.Components.Factories
 {
@@ -320,7 +316,7 @@ namespace BelreLio.UI.Components.Factories
         {
             Item newItem = null;
 
-            switch (item.Type)
+            switch ((Item.ItemType)item.Type)
             {
                 case Item.ItemType.ActiveX:
                     newItem = ActiveX.GetFromSAPObject(form, item);
@@ -758,11 +754,11 @@ namespace BelreLio.UI.Components.Factories
         #region DataColumn
         public DataColumn DataColumn_CreateNew()
         {
-            return new DataColumn(null);
+            return new DataColumn((SAPbouiCOM.DataColumn)null);
         }
         public DataColumn DataColumn_CreateNew(string uniqueID)
         {
-            DataColumn dc = new DataColumn(null);
+            DataColumn dc = new DataColumn((SAPbouiCOM.DataColumn)null);
             dc.UniqueID = uniqueID;
             return dc;
         }

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SAPbouiCOM;
-using BelreLio.Base;
-using BelreLio.Utils.macros;
 using BelreLio.UI.Components.Factories;
 using BelreLio.UI.Exceptions;
 using System.Xml;

@@ -8,7 +8,7 @@ namespace BelreLio.UI.Components.Windows
     /// <summary>
     /// A picture box showing the arrow image.
     /// </summary>
-    public class SAPArrow : PictureBox
+    public class SAPArrow : System.Windows.Forms.PictureBox
     {
         /// <summary>
         /// Required designer variable.

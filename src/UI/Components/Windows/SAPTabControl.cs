@@ -6,6 +6,8 @@ using System.ComponentModel.Design;
 
 namespace BelreLio.UI.Components.Windows
 {
+    using Rectangle = System.Drawing.Rectangle;
+
     /// <summary>
     /// Tab control that draws its own tabs, page border and selected-tab highlight in place of the
     /// system renderer, taking its colors and font from LayoutFactory.

@@ -5,7 +5,7 @@ namespace BelreLio.UI.EventHandling.ItemEvents
 
     using SAPbouiCOM;
 
-    using BelreLio.UI.Components.ModeComponent;
+    using FormModes = BelreLio.UI.Components.ModeComponent.FormModes;
     using BelreLio.UI.EventHandling.Global;
 
     using BoEventTypes = SAPbouiCOM.BoEventTypes;

@@ -1,12 +1,8 @@
 using System;
 using SAPbouiCOM;
-using BelreLio.Tools.Internal;
 using BelreLio.UI.Components;
 using BelreLio.UI.EventHandling.Global;
 using BelreLio.UI.EventHandling.MenuEvents;
-using BelreLio.UI.Standard;
-using BelreLio.UI.Standard.SystemForms;
-using BelreLio.UI.Standard.UD;
 
 namespace BelreLio.UI.EventHandling.ItemEvents
 {

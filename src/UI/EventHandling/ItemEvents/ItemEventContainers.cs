@@ -7,7 +7,6 @@ namespace BelreLio.UI.EventHandling.ItemEvents
 
     using SAPbouiCOM;
 
-    using BelreLio.UI.Components.ModeComponent;
     using BelreLio.UI.EventHandling.Global;
 
     #region Right Click Container
@@ -200,7 +199,7 @@ namespace BelreLio.UI.EventHandling.ItemEvents
         {
             get
             {
-                return this.pVal.Modifiers;
+                return (ItemEvent.ModifiersEnum)this.pVal.Modifiers;
             }
         }
 

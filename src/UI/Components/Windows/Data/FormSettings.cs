@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 
 using BelreLio.DI;
 using BelreLio.DI.UserTables;
@@ -66,7 +65,7 @@ namespace BelreLio.UI.Components.Windows.Data
         /// Not marked ToPersist; it only reads and writes Left, Top, Width and Height. For example,
         /// Rectangle(10, 20, 300, 200) gives Left 10, Top 20, Width 300 and Height 200.
         /// </summary>
-        public Rectangle Dimension
+        public System.Drawing.Rectangle Dimension
         {
             set
             {
@@ -79,7 +78,7 @@ namespace BelreLio.UI.Components.Windows.Data
             }
             get
             {
-                Rectangle rec = new Rectangle(this.left, this.top, this.width, this.height);
+                System.Drawing.Rectangle rec = new System.Drawing.Rectangle(this.left, this.top, this.width, this.height);
 
                 return rec;
             }
