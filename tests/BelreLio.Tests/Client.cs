@@ -16,11 +16,25 @@ namespace BelreLio.Tests
     {
         internal const string ConnectionString = "Server=127.0.0.1;CompanyDB=BELRELIO;UserName=manager;Password=manager;DbUserName=postgres;DbPassword=";
 
+        private static readonly B1Connector connector;
+
         static Client()
         {
             B1Connector.ClientConnectionString = ConnectionString;
             ConfirmDialogs();
-            B1Connector.GetB1Connector();
+            connector = B1Connector.GetB1Connector();
+            UI.ItemBase.ItemBase.Instance.ToString();
+            UI.MenuBase.MenuBase.Instance.ToString();
+        }
+
+        /// <summary>
+        /// Puts the add-on back as the client started it, after a test connected as the web front end
+        /// does (WebConnector.Connect replaces the connector and switches the view).
+        /// </summary>
+        internal static void Restore()
+        {
+            typeof(B1Connector).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, connector);
+            Global.View = Global.ViewState.SAP;
         }
 
         internal static SAPbouiCOM.Application App
