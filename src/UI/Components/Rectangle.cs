@@ -62,7 +62,7 @@ namespace BelreLio.UI.Components
         /// <exception cref="NoSuchItemException">Thrown if an item with the specified UID doesn't exist.</exception>
         public static Rectangle GetFromUID(Form form, string uniqueId)
         {
-            return Global.Factories.Rectangle_CreateNew(uniqueId);
+            return Global.Factories.Rectangle_GetFromUID(form, uniqueId);
         }
 
         /// <summary>
