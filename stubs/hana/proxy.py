@@ -5,6 +5,7 @@ It listens where the framework expects the database (HanaConnStringBuilder appen
 forwards the PostgreSQL wire protocol and rewrites the SQL text of Query and Parse messages:
   SELECT TOP n ...   ->  SELECT ... LIMIT n
   "Quoted" names     ->  "quoted" (the schema's names are lowercase, as PostgreSQL folds unquoted ones)
+and gives the result columns back the case the query quoted them in ("CardCode", not cardcode).
 Usage: proxy.py LISTEN_PORT POSTGRES_PORT  (both on 127.0.0.1)
 """
 import asyncio
@@ -15,11 +16,13 @@ import sys
 TOP = re.compile(r"\bSELECT(\s+DISTINCT)?\s+TOP\s+(\d+)\s", re.IGNORECASE)
 
 
-def rewrite(sql):
+def rewrite(sql, names):
     parts = re.split(r"('(?:[^']|'')*')", sql)  # keep string literals as they are
     out = []
     for i, part in enumerate(parts):
         if i % 2 == 0:
+            for name in re.findall(r'"([^"]*)"', part):
+                names[name.lower()] = name
             part = re.sub(r'"([^"]*)"', lambda m: '"' + m.group(1).lower() + '"', part)
         out.append(part)
     sql = "".join(out)
@@ -36,19 +39,51 @@ def rewrite(sql):
     return sql
 
 
-def rewrite_message(kind, body):
+def rewrite_message(kind, body, names):
     if kind == b"Q":
         sql = body[:-1].decode()
-        return rewrite(sql).encode() + b"\0"
+        return rewrite(sql, names).encode() + b"\0"
     if kind == b"P":
         name_end = body.index(b"\0")
         sql_end = body.index(b"\0", name_end + 1)
         sql = body[name_end + 1:sql_end].decode()
-        return body[:name_end + 1] + rewrite(sql).encode() + body[sql_end:]
+        return body[:name_end + 1] + rewrite(sql, names).encode() + body[sql_end:]
     return body
 
 
-async def client_to_server(reader, writer):
+def describe_columns(body, names):
+    """A RowDescription with the column names in the case the queries quoted them."""
+    (count,) = struct.unpack("!H", body[:2])
+    out, pos = [body[:2]], 2
+    for _ in range(count):
+        end = body.index(b"\0", pos)
+        name = body[pos:end].decode()
+        out.append(names.get(name, name).encode() + b"\0" + body[end + 1:end + 19])
+        pos = end + 19
+    return b"".join(out)
+
+
+async def server_to_client(reader, writer, names):
+    # the answer to an SSL or GSS request is a single byte
+    while True:
+        kind = await reader.readexactly(1)
+        writer.write(kind)
+        if kind not in (b"N", b"S", b"G"):
+            break
+    while True:
+        (length,) = struct.unpack("!I", await reader.readexactly(4))
+        body = await reader.readexactly(length - 4)
+        if kind == b"T":
+            body = describe_columns(body, names)
+        writer.write(struct.pack("!I", len(body) + 4) + body)
+        await writer.drain()
+        kind = await reader.read(1)
+        if not kind:
+            break
+        writer.write(kind)
+
+
+async def client_to_server(reader, writer, names):
     # the startup message has no type byte; an SSL or GSS request before it is answered "no" by
     # the server, and the client then sends the startup message
     while True:
@@ -65,24 +100,16 @@ async def client_to_server(reader, writer):
         (length,) = struct.unpack("!I", await reader.readexactly(4))
         body = await reader.readexactly(length - 4)
         if kind in (b"Q", b"P"):
-            body = rewrite_message(kind, body)
+            body = rewrite_message(kind, body, names)
         writer.write(kind + struct.pack("!I", len(body) + 4) + body)
-        await writer.drain()
-
-
-async def pipe(reader, writer):
-    while True:
-        data = await reader.read(65536)
-        if not data:
-            break
-        writer.write(data)
         await writer.drain()
 
 
 async def handle(client_reader, client_writer, pg_port):
     server_reader, server_writer = await asyncio.open_connection("127.0.0.1", pg_port)
     try:
-        await asyncio.gather(client_to_server(client_reader, server_writer), pipe(server_reader, client_writer))
+        names = {}
+        await asyncio.gather(client_to_server(client_reader, server_writer, names), server_to_client(server_reader, client_writer, names))
     except (asyncio.IncompleteReadError, ConnectionError):
         pass
     finally:

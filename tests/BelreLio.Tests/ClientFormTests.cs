@@ -75,5 +75,43 @@ namespace BelreLio.Tests
             form.Close();
             Assert.DoesNotContain(app.Forms.Cast<SAPbouiCOM.Form>(), f => f.UniqueID == "BLT_ALL");
         }
+    
+        internal const string BatchForm = @"<?xml version=""1.0"" encoding=""utf-16""?>
+<Application><forms><action type=""add""><form FormType=""BLTEST_XML"" uid=""{0}"" title=""From XML"" visible=""1"" left=""10"" top=""10"" width=""300"" height=""200"">
+<datasources><dbdatasources><action type=""add""><datasource tablename=""OCRD""/></action></dbdatasources>
+<userdatasources><action type=""add""><datasource uid=""UD_QTY"" type=""9"" size=""10""/></action></userdatasources></datasources>
+<items><action type=""add"">
+<item uid=""txtQty"" type=""16"" left=""5"" top=""5"" width=""80"" height=""14""><specific><databind databound=""1"" table="""" alias=""UD_QTY""/></specific></item>
+<item uid=""mtxCards"" type=""127"" left=""5"" top=""25"" width=""280"" height=""120""><specific><columns><action type=""add"">
+<column uid=""colCode"" type=""16"" title=""Code""><databind databound=""1"" table=""OCRD"" alias=""CardCode""/></column>
+<column uid=""colName"" type=""16"" title=""Name""><databind databound=""1"" table=""OCRD"" alias=""CardName""/></column>
+</action></columns></specific></item>
+</action></items></form></action></forms></Application>";
+
+        [Fact]
+        public void FormsComeFromBatchXmlAndAreFoundAgainInTheClient()
+        {
+            var app = Client.App;
+            Form fromXml = Form.GetFormFromXML(string.Format(BatchForm, "BLT_XML1"));
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, string.Format(BatchForm, "ignored"));
+            Form fromFile = Form.GetFormFromFile(file, "BLT_XML2");
+            try
+            {
+                Assert.Equal("From XML", Form.GetFormFromUID("BLT_XML1").Value);
+                Assert.Equal("BLT_XML2", Form.GetFormFromType("BLTEST_XML", 2).UniqueID);
+                Assert.Equal("BLT_XML2", Form.GetActiveForm().UniqueID);
+                Assert.Subset(new System.Collections.Generic.HashSet<string>(Form.GetAllForms().Select(f => f.UniqueID)), new System.Collections.Generic.HashSet<string> { "BLT_XML1", "BLT_XML2" });
+                TextEdit.GetFromUID(fromFile, "txtQty").Value = "12";
+                Assert.Equal("12", app.Forms.Item("BLT_XML2").DataSources.UserDataSources.Item("UD_QTY").ValueEx);
+                Assert.Equal("", TextEdit.GetFromUID(fromXml, "txtQty").Value);
+                Assert.Throws<UI.Exceptions.CouldNotCreateObjectException>(() => Form.GetFormFromUID("BLT_NONE"));
+            }
+            finally
+            {
+                fromXml.Close();
+                fromFile.Close();
+            }
+        }
     }
 }
