@@ -483,9 +483,10 @@ namespace SAPbouiCOM
     /// <summary>Runs the UI's queries on the company database and converts between stored values and the UI's strings.</summary>
     internal static class Query
     {
+        /// <summary>The rows of a query, in columns that keep the database's types and sizes.</summary>
         internal static System.Data.DataTable Run(Application application, string sql)
         {
-            var result = new System.Data.DataTable();
+            System.Data.DataTable result = Schema(application, sql);
             using (OdbcCommand cmd = application.Company.DI.Command(sql))
             using (var adapter = new OdbcDataAdapter(cmd))
             {
@@ -494,6 +495,7 @@ namespace SAPbouiCOM
             return result;
         }
 
+        /// <summary>The columns of a query, free to take any value.</summary>
         internal static System.Data.DataTable Schema(Application application, string sql)
         {
             var result = new System.Data.DataTable();

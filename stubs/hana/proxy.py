@@ -5,15 +5,20 @@ It listens where the framework expects the database (HanaConnStringBuilder appen
 forwards the PostgreSQL wire protocol and rewrites the SQL text of Query and Parse messages:
   SELECT TOP n ...   ->  SELECT ... LIMIT n
   "Quoted" names     ->  "quoted" (the schema's names are lowercase, as PostgreSQL folds unquoted ones)
-and gives the result columns back the case the query quoted them in ("CardCode", not cardcode).
+and gives the result columns back their case ("CardCode", not cardcode): as schema.sql writes them, or
+as a query quoted them.
 Usage: proxy.py LISTEN_PORT POSTGRES_PORT  (both on 127.0.0.1)
 """
 import asyncio
+import os
 import re
 import struct
 import sys
 
 TOP = re.compile(r"\bSELECT(\s+DISTINCT)?\s+TOP\s+(\d+)\s", re.IGNORECASE)
+
+with open(os.path.join(os.path.dirname(os.path.abspath(__file__)), "schema.sql")) as f:
+    NAMES = {w.lower(): w for w in re.findall(r"\b[A-Za-z_]\w*\b", re.sub(r"--.*", "", f.read())) if w != w.lower()}
 
 
 def rewrite(sql, names):
@@ -108,8 +113,7 @@ async def client_to_server(reader, writer, names):
 async def handle(client_reader, client_writer, pg_port):
     server_reader, server_writer = await asyncio.open_connection("127.0.0.1", pg_port)
     try:
-        names = {}
-        await asyncio.gather(client_to_server(client_reader, server_writer, names), server_to_client(server_reader, client_writer, names))
+        await asyncio.gather(client_to_server(client_reader, server_writer, NAMES), server_to_client(server_reader, client_writer, NAMES))
     except (asyncio.IncompleteReadError, ConnectionError):
         pass
     finally:

@@ -1,72 +1,74 @@
 -- Stand-in for the company database (HANA) on PostgreSQL: only the client's system tables and columns
--- that src/ and the stand-ins query, and the HANA functions they use. Names are lowercase; the dialect
--- proxy (proxy.py) lowercases quoted identifiers, so "OADM"."DecSep" and unquoted OADM.DecSep both fit.
+-- that src/ and the stand-ins query, and the HANA functions they use. Names are written as the client
+-- has them; PostgreSQL folds them to lowercase, the dialect proxy (proxy.py) lowercases quoted
+-- identifiers, so "OADM"."DecSep" and unquoted OADM.DecSep both fit, and gives result columns back the
+-- case written here.
 
-CREATE TABLE dummy (dummy VARCHAR(1));
-INSERT INTO dummy VALUES ('X');
+CREATE TABLE DUMMY (DUMMY VARCHAR(1));
+INSERT INTO DUMMY VALUES ('X');
 
-CREATE FUNCTION ifnull(anyelement, anyelement) RETURNS anyelement AS 'SELECT COALESCE($1, $2)' LANGUAGE SQL IMMUTABLE;
+CREATE FUNCTION IFNULL(anyelement, anyelement) RETURNS anyelement AS 'SELECT COALESCE($1, $2)' LANGUAGE SQL IMMUTABLE;
 
 -- company administration: name and number, date and money formats
-CREATE TABLE oadm (
-    compnyname VARCHAR(100),
-    decsep VARCHAR(1),
-    thoussep VARCHAR(1),
-    sumdec SMALLINT,
-    pricedec SMALLINT,
-    percentdec SMALLINT,
-    datesep VARCHAR(1),
-    dateformat VARCHAR(1),
-    timeformat VARCHAR(1),
-    curonright VARCHAR(1),
-    maincurncy VARCHAR(3)
+CREATE TABLE OADM (
+    CompnyName VARCHAR(100),
+    DecSep VARCHAR(1),
+    ThousSep VARCHAR(1),
+    SumDec SMALLINT,
+    PriceDec SMALLINT,
+    PercentDec SMALLINT,
+    DateSep VARCHAR(1),
+    DateFormat VARCHAR(1),
+    TimeFormat VARCHAR(1),
+    CurOnRight VARCHAR(1),
+    MainCurncy VARCHAR(3)
 );
 
 -- installation: version and the key licences are issued for
-CREATE TABLE cinf (version INTEGER, installkey VARCHAR(20));
+CREATE TABLE CINF (Version INTEGER, InstallKey VARCHAR(20));
 
 -- users; the stand-in checks the password itself
-CREATE TABLE ousr (userid INTEGER PRIMARY KEY, user_code VARCHAR(25) UNIQUE, u_name VARCHAR(155), password VARCHAR(100));
+CREATE TABLE OUSR (USERID INTEGER PRIMARY KEY, USER_CODE VARCHAR(25) UNIQUE, U_NAME VARCHAR(155), PASSWORD VARCHAR(100));
 
 -- user tables and user fields with their valid values, as the DI records them
-CREATE TABLE outb (tablename VARCHAR(20) PRIMARY KEY, descr VARCHAR(30), tbltype INTEGER);
-CREATE TABLE cufd (
-    tableid CHAR(20),
-    fieldid INTEGER,
-    aliasid VARCHAR(18),
-    descr VARCHAR(30),
-    typeid INTEGER,
-    edittype INTEGER,
-    editsize INTEGER,
-    dflt VARCHAR(254),
+CREATE TABLE OUTB (TableName VARCHAR(20) PRIMARY KEY, Descr VARCHAR(30), TblType INTEGER);
+CREATE TABLE CUFD (
+    TableID VARCHAR(20),
+    FieldID INTEGER,
+    AliasID VARCHAR(18),
+    Descr VARCHAR(30),
+    TypeID INTEGER,
+    EditType INTEGER,
+    EditSize INTEGER,
+    Dflt VARCHAR(254),
     "notnull" VARCHAR(1),
-    rtable VARCHAR(20),
-    PRIMARY KEY (tableid, fieldid)
+    RTable VARCHAR(20),
+    PRIMARY KEY (TableID, FieldID)
 );
-CREATE TABLE ufd1 (tableid CHAR(20), fieldid INTEGER, indexid INTEGER, fldvalue VARCHAR(254), descr VARCHAR(254));
+CREATE TABLE UFD1 (TableID VARCHAR(20), FieldID INTEGER, IndexID INTEGER, FldValue VARCHAR(254), Descr VARCHAR(254));
 
 -- business partners, their addresses and contact persons
-CREATE TABLE ocrd (cardcode VARCHAR(15) PRIMARY KEY, cardname VARCHAR(100), billtodef VARCHAR(50), shiptodef VARCHAR(50), cntctprsn VARCHAR(90));
-CREATE TABLE crd1 (
-    cardcode VARCHAR(15),
-    address VARCHAR(50),
-    adrestype VARCHAR(1),
-    street VARCHAR(100),
-    streetno VARCHAR(100),
-    block VARCHAR(100),
-    zipcode VARCHAR(20),
-    city VARCHAR(100),
-    county VARCHAR(100),
-    state VARCHAR(3),
-    country VARCHAR(3),
-    address2 VARCHAR(50),
-    address3 VARCHAR(50),
-    building VARCHAR(100),
-    PRIMARY KEY (cardcode, address, adrestype)
+CREATE TABLE OCRD (CardCode VARCHAR(15) PRIMARY KEY, CardName VARCHAR(100), BillToDef VARCHAR(50), ShipToDef VARCHAR(50), CntctPrsn VARCHAR(90));
+CREATE TABLE CRD1 (
+    CardCode VARCHAR(15),
+    Address VARCHAR(50),
+    AdresType VARCHAR(1),
+    Street VARCHAR(100),
+    StreetNo VARCHAR(100),
+    Block VARCHAR(100),
+    ZipCode VARCHAR(20),
+    City VARCHAR(100),
+    County VARCHAR(100),
+    State VARCHAR(3),
+    Country VARCHAR(3),
+    Address2 VARCHAR(50),
+    Address3 VARCHAR(50),
+    Building VARCHAR(100),
+    PRIMARY KEY (CardCode, Address, AdresType)
 );
-CREATE TABLE ocpr (cardcode VARCHAR(15), name VARCHAR(90), firstname VARCHAR(50), middlename VARCHAR(50), lastname VARCHAR(50), position VARCHAR(90), title VARCHAR(10));
+CREATE TABLE OCPR (CardCode VARCHAR(15), Name VARCHAR(90), FirstName VARCHAR(50), MiddleName VARCHAR(50), LastName VARCHAR(50), Position VARCHAR(90), Title VARCHAR(10));
 
 -- countries, their states and address formats
-CREATE TABLE ocry (code VARCHAR(3) PRIMARY KEY, name VARCHAR(100), addrformat VARCHAR(20));
-CREATE TABLE ocst (code VARCHAR(3), country VARCHAR(3), name VARCHAR(100));
-CREATE TABLE oadf (code VARCHAR(20) PRIMARY KEY, format TEXT);
+CREATE TABLE OCRY (Code VARCHAR(3) PRIMARY KEY, Name VARCHAR(100), AddrFormat VARCHAR(20));
+CREATE TABLE OCST (Code VARCHAR(3), Country VARCHAR(3), Name VARCHAR(100));
+CREATE TABLE OADF (Code VARCHAR(20) PRIMARY KEY, Format TEXT);

@@ -134,7 +134,7 @@ namespace BelreLio.UI.Components
                     }
                 }
             }
-            if (Selected == null)
+            if (selectedValue == null)
             {
                 throw new Exceptions.CouldNotFindKeyException("Could not find specific key.");
             }
@@ -159,7 +159,7 @@ namespace BelreLio.UI.Components
                 }
                 i++;
             }
-            if (this.Selected == null)
+            if (this.selectedValue == null)
             {
                 throw new Exceptions.CouldNotFindKeyException("Could not find specific key.");
             }

@@ -17,12 +17,11 @@ namespace BelreLio.UI.Components {
         }
 
         /// <summary>
-        /// DataBound runs before Alias is assigned, so its data source lookup uses the alias
-        /// already stored.
+        /// Alias is assigned before DataBound, so its data source lookup uses the given alias.
         /// </summary>
         public void SetBound(bool bound, string alias, string tablename) {
-            this.DataBound = bound;
             this.Alias = alias;
+            this.DataBound = bound;
             this.TableName = tablename;
         }
 

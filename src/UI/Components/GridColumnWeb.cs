@@ -131,10 +131,12 @@ namespace BelreLio.UI.Components {
 
         public bool Sortable {
             get {
-                return this.belongsTo.sortable;
+                if(belongsTo==null)return this.sortable;
+                else return this.belongsTo.sortable;
             }
             set {
-                this.belongsTo.sortable=value;
+                if(belongsTo!=null)this.belongsTo.sortable=value;
+                else this.sortable=value;
             }
         }
         

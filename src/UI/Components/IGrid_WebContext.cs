@@ -106,6 +106,8 @@ namespace BelreLio.UI.Components
 
             this.dataTable.ExecuteQuery(query);
             CreateColumns();
+            // Columns looked up one by one before this query would otherwise stay cached.
+            this.columnsCache.UpdateCache();
         }
 
         /// <summary>
