@@ -65,6 +65,9 @@ namespace SAPbouiCOM
             Company = new Company(company);
             Forms = new Forms(this);
             Menus = new Menus(this, null);
+            // the client's own top menus, under which add-ons add their entries
+            Menus.Add("43520", -1).String = "Modules";
+            Menus.Add("1280", -1).String = "Data";
             StatusBar = new StatusBar(this);
             Desktop = new Desktop();
             Language = BoLanguages.ln_English;

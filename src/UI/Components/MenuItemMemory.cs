@@ -107,15 +107,18 @@ namespace BelreLio.UI.Components
 			System.Xml.XmlNode xmlNodeMenus = xmlDoc.CreateElement("Application");
 			xmlDoc.AppendChild(xmlNodeMenus);
 
-			if (this.SubMenus == null) // Save as menu item.
+			if (this.subMenu == null) // Save as menu item.
 			{
 				// Create new menus element
 				XmlNode xmlNodeApp = xmlDoc.CreateElement("Menus");
 				xmlNodeMenus.AppendChild(xmlNodeApp);
+				XmlElement xmlNodeAction = xmlDoc.CreateElement("action");
+				xmlNodeAction.SetAttribute("type", "add");
+				xmlNodeApp.AppendChild(xmlNodeAction);
 
-				// Only this single entry is written, wrapped in its own Menus element under
-				// Application.
-				menuItem.ToXml(xmlNodeApp, xmlDoc);
+				// Only this single entry is written, in an add action of its own Menus element
+				// under Application.
+				menuItem.ToXml(xmlNodeAction, xmlDoc);
 			}
 			else // Save default menu items and submenu
 			{
