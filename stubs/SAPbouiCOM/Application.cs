@@ -197,6 +197,16 @@ namespace SAPbouiCOM
             return bubble;
         }
 
+        /// <summary>A right click on a form or one of its items: the right-click event runs before and after.</summary>
+        internal void RightClick(Form form, string itemUID)
+        {
+            foreach (bool before in new[] { true, false })
+            {
+                var info = new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUID, ColUID = "", Row = -1, BeforeAction = before };
+                if (!RaiseRightClickEvent(info)) return;
+            }
+        }
+
         internal bool RaiseFormDataEvent(BusinessObjectInfo e)
         {
             bool bubble = true;

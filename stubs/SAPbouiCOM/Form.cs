@@ -201,6 +201,28 @@ namespace SAPbouiCOM
             Application.RaiseItemEvent(new ItemEvent(this, BoEventTypes.et_FORM_UNLOAD, false));
         }
 
+        /// <summary>The user right-clicks the form.</summary>
+        public void RightClick()
+        {
+            Application.RightClick(this, "");
+        }
+
+        /// <summary>
+        /// Saves the form's record, as pressing its button "1" does in add or update mode: the form-data
+        /// event runs before and after; an updated record leaves the form in OK mode.
+        /// </summary>
+        internal void SaveRecord()
+        {
+            BoEventTypes type = mode == BoFormMode.fm_ADD_MODE ? BoEventTypes.et_FORM_DATA_ADD : BoEventTypes.et_FORM_DATA_UPDATE;
+            if (mode != BoFormMode.fm_ADD_MODE && mode != BoFormMode.fm_UPDATE_MODE) return;
+            foreach (bool before in new[] { true, false })
+            {
+                var info = new BusinessObjectInfo { EventType = type, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = before, ObjectKey = "", Type = "" };
+                if (!Application.RaiseFormDataEvent(info)) return;
+            }
+            if (mode == BoFormMode.fm_UPDATE_MODE) mode = BoFormMode.fm_OK_MODE;
+        }
+
         private readonly Dictionary<string, bool> menuStatus = new Dictionary<string, bool>();
 
         public void EnableMenu(string MenuUID, bool EnableFlag)
@@ -323,8 +345,8 @@ namespace SAPbouiCOM
         }
 
         /// <summary>
-        /// Clicks the item as the user would. The click event runs before and after; a button or check box
-        /// is also pressed, a folder selected and a linked button follows its link.
+        /// Clicks the item as the user would. The click event runs before and after; a button, check box or
+        /// option button is also pressed (button "1" saves the record), and a folder selected.
         /// </summary>
         public void Click(BoCellClickType ClickType = BoCellClickType.ct_Regular)
         {
@@ -334,14 +356,25 @@ namespace SAPbouiCOM
             form.ActiveItem = UniqueID;
             Raise(type, false);
             if (ClickType != BoCellClickType.ct_Regular) return;
-            bool pressed = Type == BoFormItemTypes.it_BUTTON || Type == BoFormItemTypes.it_CHECK_BOX || Type == BoFormItemTypes.it_OPTION_BUTTON || Type == BoFormItemTypes.it_FOLDER;
+            if (Specific is Folder)
+            {
+                ((Folder)Specific).Select();
+                return;
+            }
+            bool pressed = Type == BoFormItemTypes.it_BUTTON || Type == BoFormItemTypes.it_CHECK_BOX || Type == BoFormItemTypes.it_OPTION_BUTTON;
             if (pressed && Raise(BoEventTypes.et_ITEM_PRESSED, true))
             {
                 if (Specific is CheckBox) ((CheckBox)Specific).Checked = !((CheckBox)Specific).Checked;
                 if (Specific is OptionBtn) ((OptionBtn)Specific).Selected = true;
-                if (Specific is Folder) ((Folder)Specific).Select();
+                if (Type == BoFormItemTypes.it_BUTTON && UniqueID == "1") form.SaveRecord();
                 Raise(BoEventTypes.et_ITEM_PRESSED, false);
             }
+        }
+
+        /// <summary>The user right-clicks the item.</summary>
+        public void RightClick()
+        {
+            form.Application.RightClick(form, UniqueID);
         }
 
         internal bool Raise(BoEventTypes type, bool before)
