@@ -145,7 +145,7 @@ namespace BelreLio.DBConnection
                         }
                     }
                 }
-                if (testres == false && TestConnection(con))
+                if (testres == false && !TestConnection(con))
                 {
                     throw new ConnectionException("Could not create connection, contact your partner to get support!");
                 }

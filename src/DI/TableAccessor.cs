@@ -538,9 +538,8 @@ namespace BelreLio.DI
             //Query to get the ID_Field on CUFD
             Recordset oRS;
             oRS = (Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.BoRecordset);
-            // Callers pass the bare field name; CUFD stores user fields with the U_ prefix.
-            fieldName = "U_" + fieldName;
-            oRS.DoQuery("SELECT FIELDID FROM CUFD WHERE TABLEID = '" + EscapeLiteral(isSystem ? tableName : "@" + tableName) + " ' AND ALIASID = '" + EscapeLiteral(fieldName) + "'");
+            // Callers pass the bare field name, as CUFD stores it (without U_).
+            oRS.DoQuery("SELECT FIELDID FROM CUFD WHERE TABLEID = '" + EscapeLiteral(isSystem ? tableName : "@" + tableName) + "' AND ALIASID = '" + EscapeLiteral(fieldName) + "'");
             int resultValue = (int)oRS.Fields.Item("FIELDID").Value;
             ComObjects.FinalRelease(oRS);
             oRS = null;

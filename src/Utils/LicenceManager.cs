@@ -133,7 +133,7 @@ namespace BelreLio.Utils {
                         }
                     }
                 } else {
-                    stmt = Hana.ConvertSqlQuery2HanaQuery(stmt);
+                    stmt = Hana.ConvertSqlQuery2HanaQuery(stmt).Replace("@prmSAPKey", "?");
 
                     DbCommand cmd = B1Connector.GetB1Connector().CreateCommand();
                     cmd.CommandText = stmt;

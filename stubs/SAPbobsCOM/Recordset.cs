@@ -115,7 +115,9 @@ namespace SAPbobsCOM
             {
                 DataRow r = row();
                 if (r == null) throw new InvalidOperationException("No current record");
-                r[column] = value == null ? DBNull.Value : Convert.ChangeType(value, column.DataType);
+                // "" is the empty value of every field type, as the DI takes it
+                bool empty = value == null || (value as string == "" && column.DataType != typeof(string));
+                r[column] = empty ? DBNull.Value : Convert.ChangeType(value, column.DataType);
             }
         }
     }

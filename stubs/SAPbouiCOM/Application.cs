@@ -34,6 +34,12 @@ namespace SAPbouiCOM
                 int eq = part.IndexOf('=');
                 if (eq > 0) settings[part.Substring(0, eq).Trim()] = part.Substring(eq + 1).Trim();
             }
+            application = new Application(Login(settings), Login(settings));
+        }
+
+        /// <summary>A DI company logged on to the company the settings name.</summary>
+        private static SAPbobsCOM.Company Login(Dictionary<string, string> settings)
+        {
             var company = new SAPbobsCOM.Company();
             string value;
             if (settings.TryGetValue("Server", out value)) company.Server = value;
@@ -46,7 +52,7 @@ namespace SAPbouiCOM
             {
                 throw new InvalidOperationException("Connection to the client failed: " + company.GetLastErrorDescription());
             }
-            application = new Application(company);
+            return company;
         }
 
         public Application GetApplication()
@@ -60,8 +66,10 @@ namespace SAPbouiCOM
     {
         private readonly List<string> sentKeys = new List<string>();
 
-        internal Application(SAPbobsCOM.Company company)
+        /// <summary>The client runs its own queries on its own connection; the add-on gets another company.</summary>
+        internal Application(SAPbobsCOM.Company database, SAPbobsCOM.Company company)
         {
+            Database = database;
             Company = new Company(company);
             Forms = new Forms(this);
             Menus = new Menus(this, null);
@@ -84,6 +92,7 @@ namespace SAPbouiCOM
         public event ApplicationStatusBarEventHandler StatusBarEvent;
 
         public Company Company { get; private set; }
+        internal SAPbobsCOM.Company Database { get; private set; }
         public Forms Forms { get; private set; }
         public Menus Menus { get; private set; }
         public StatusBar StatusBar { get; private set; }
@@ -226,12 +235,6 @@ namespace SAPbouiCOM
         {
             if (StatusBarEvent != null) StatusBarEvent(text, type);
         }
-
-        /// <summary>Raises an application event, as the client does when it shuts down or changes company, language or font.</summary>
-        public void RaiseAppEvent(BoAppEventTypes eventType)
-        {
-            if (AppEvent != null) AppEvent(eventType);
-        }
     }
 
     /// <summary>The UI's view of the company: it hands out the DI company it is connected to.</summary>
@@ -243,8 +246,6 @@ namespace SAPbouiCOM
         {
             this.company = company;
         }
-
-        internal SAPbobsCOM.Company DI { get { return company; } }
 
         public object GetDICompany()
         {

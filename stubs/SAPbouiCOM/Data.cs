@@ -487,7 +487,7 @@ namespace SAPbouiCOM
         internal static System.Data.DataTable Run(Application application, string sql)
         {
             System.Data.DataTable result = Schema(application, sql);
-            using (OdbcCommand cmd = application.Company.DI.Command(sql))
+            using (OdbcCommand cmd = application.Database.Command(sql))
             using (var adapter = new OdbcDataAdapter(cmd))
             {
                 adapter.Fill(result);
@@ -499,7 +499,7 @@ namespace SAPbouiCOM
         internal static System.Data.DataTable Schema(Application application, string sql)
         {
             var result = new System.Data.DataTable();
-            using (OdbcCommand cmd = application.Company.DI.Command(sql))
+            using (OdbcCommand cmd = application.Database.Command(sql))
             using (var adapter = new OdbcDataAdapter(cmd))
             {
                 adapter.FillSchema(result, System.Data.SchemaType.Source);

@@ -22,6 +22,8 @@ with open(os.path.join(os.path.dirname(os.path.abspath(__file__)), "schema.sql")
 
 
 def rewrite(sql, names):
+    if re.match(r"\s*DEALLOCATE\b", sql, re.IGNORECASE):
+        return sql  # it names a prepared statement of the driver, which keeps its case
     parts = re.split(r"('(?:[^']|'')*')", sql)  # keep string literals as they are
     out = []
     for i, part in enumerate(parts):

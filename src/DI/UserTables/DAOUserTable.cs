@@ -481,6 +481,10 @@ namespace BelreLio.DI.UserTables
             String query = "SELECT Code";
             query = query + " FROM [@" + tablename.ToUpper() + "] ";
             query = query + whereString;
+            if (Global.DbType == Global.DATABASE.HANA)
+            {
+                query = Hana.ConvertSqlQuery2HanaQuery(query);
+            }
 
             // Unlike GetByWhereClause, this path does not look at the transaction state.
             if (BelreLio.DBConnection.SqlConnector.IsSqlConnectorInitialised)
