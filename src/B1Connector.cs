@@ -212,12 +212,7 @@ namespace BelreLio
 
         public object ExecuteScalar(DbCommand cmd)
         {
-            using (DbConnection con = CreateConnection())
-            {
-                cmd.Connection = con;
-                con.Open();
-                return cmd.ExecuteScalar();
-            }
+            return Run(cmd, c => c.ExecuteScalar());
         }
 
         public object ExecuteScalar(string query)
@@ -227,12 +222,7 @@ namespace BelreLio
 
         public int ExecuteNonQuery(DbCommand cmd)
         {
-            using (DbConnection con = CreateConnection())
-            {
-                cmd.Connection = con;
-                con.Open();
-                return cmd.ExecuteNonQuery();
-            }
+            return Run(cmd, c => c.ExecuteNonQuery());
         }
 
         public int ExecuteNonQuery(string query)
@@ -247,18 +237,24 @@ namespace BelreLio
 
         public SqlDataReader ExecuteQuery(SqlCommand cmd)
         {
-            cmd.Connection = new SqlConnection(ConnectionString);
-            cmd.Connection.Open();
-            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            return (SqlDataReader)ExecuteReader(cmd);
         }
 
         public object ExecuteQueryScalar(SqlCommand cmd)
         {
-            using (SqlConnection con = new SqlConnection(ConnectionString))
+            return ExecuteScalar(cmd);
+        }
+
+        /// <summary>
+        /// Runs the command on a connection of its own, closed when it is done.
+        /// </summary>
+        private T Run<T>(DbCommand cmd, Func<DbCommand, T> run)
+        {
+            using (DbConnection con = CreateConnection())
             {
                 cmd.Connection = con;
                 con.Open();
-                return cmd.ExecuteScalar();
+                return run(cmd);
             }
         }
 
