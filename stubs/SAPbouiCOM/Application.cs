@@ -5,6 +5,7 @@
 // DI company.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace SAPbouiCOM
 {
@@ -278,6 +279,17 @@ namespace SAPbouiCOM
             this.Text = Text;
             MessageType = Type;
             application.RaiseStatusBarEvent(Text, Type);
+        }
+    }
+
+    internal static class Lookup
+    {
+        /// <summary>An element of a collection by its id (a string) or its position; the client refuses a missing one.</summary>
+        internal static T Item<T>(IEnumerable<T> items, object index, Func<T, string> id, string kind) where T : class
+        {
+            T found = index is string ? items.FirstOrDefault(x => id(x) == (string)index) : items.ElementAtOrDefault(Convert.ToInt32(index));
+            if (found == null) throw new ArgumentException(kind + " - Invalid " + kind.ToLower() + " " + index);
+            return found;
         }
     }
 }

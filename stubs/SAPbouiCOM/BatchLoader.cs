@@ -17,6 +17,7 @@ namespace SAPbouiCOM
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(xml);
             var forms = new List<Form>();
+            var added = new List<Form>();
             foreach (XmlElement action in doc.SelectNodes("/Application/forms/action"))
             {
                 foreach (XmlElement node in action.SelectNodes("form"))
@@ -25,12 +26,14 @@ namespace SAPbouiCOM
                     LoadForm(form, node);
                     loadedXml[form] = node;
                     forms.Add(form);
+                    if (action.GetAttribute("type") != "update") added.Add(form);
                 }
             }
             foreach (XmlElement action in doc.SelectNodes("/Application/Menus/action"))
             {
                 LoadMenus(app, action, null);
             }
+            // only a new form is loaded; an update changes a form that is already loaded
             foreach (Form form in forms) app.Forms.Loaded(form);
             return forms;
         }

@@ -106,6 +106,12 @@ namespace SAPbouiCOM
             set { BoundValue = value; }
         }
 
+        /// <summary>Types into the field as the user would: key by key, a tab leaves it (validated).</summary>
+        public void TypeIn(string Text)
+        {
+            Item.TypeIn("", -1, Text, () => BoundValue, v => BoundValue = v);
+        }
+
         /// <summary>Whether the field has the focus; setting true moves the focus to it.</summary>
         public bool Active
         {

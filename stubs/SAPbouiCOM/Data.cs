@@ -52,9 +52,7 @@ namespace SAPbouiCOM
 
         public UserDataSource Item(object Index)
         {
-            UserDataSource ds = Index is string ? sources.FirstOrDefault(s => s.UID == (string)Index) : sources.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (ds == null) throw new ArgumentException("DataSource - Not found " + Index);
-            return ds;
+            return Lookup.Item(sources, Index, s => s.UID, "DataSource");
         }
 
         internal UserDataSource Add(string uid, BoDataType type, int length)
@@ -106,9 +104,7 @@ namespace SAPbouiCOM
 
         public DBDataSource Item(object Index)
         {
-            DBDataSource ds = Index is string ? sources.FirstOrDefault(s => s.TableName == (string)Index) : sources.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (ds == null) throw new ArgumentException("DataSource - Not found " + Index);
-            return ds;
+            return Lookup.Item(sources, Index, s => s.TableName, "DataSource");
         }
 
         internal DBDataSource Add(string tableName)
@@ -223,9 +219,7 @@ namespace SAPbouiCOM
 
         public DataTable Item(object Index)
         {
-            DataTable t = Index is string ? tables.FirstOrDefault(d => d.UniqueID == (string)Index) : tables.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (t == null) throw new ArgumentException("DataTable - Not found " + Index);
-            return t;
+            return Lookup.Item(tables, Index, t => t.UniqueID, "DataTable");
         }
 
         public DataTable Add(string UID)

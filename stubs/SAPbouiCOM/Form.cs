@@ -35,9 +35,7 @@ namespace SAPbouiCOM
         /// <summary>A form by its unique id or its position.</summary>
         public Form Item(object Index)
         {
-            Form form = Index is string ? forms.FirstOrDefault(f => f.UniqueID == (string)Index) : forms.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (form == null) throw new ArgumentException("Form - Invalid Form " + Index);
-            return form;
+            return Lookup.Item(forms, Index, f => f.UniqueID, "Form");
         }
 
         /// <summary>The form of the given type that was opened as the count-th of its type.</summary>
@@ -256,9 +254,7 @@ namespace SAPbouiCOM
 
         public Item Item(object Index)
         {
-            Item item = Index is string ? items.FirstOrDefault(i => i.UniqueID == (string)Index) : items.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (item == null) throw new ArgumentException("Item - Invalid item " + Index);
-            return item;
+            return Lookup.Item(items, Index, i => i.UniqueID, "Item");
         }
 
         internal Item Add(string UniqueID, BoFormItemTypes Type)
@@ -380,6 +376,42 @@ namespace SAPbouiCOM
         internal bool Raise(BoEventTypes type, bool before)
         {
             return form.Application.RaiseItemEvent(new ItemEvent(form, type, before) { ItemUID = UniqueID });
+        }
+
+        private readonly HashSet<string> typedIn = new HashSet<string>();
+
+        /// <summary>
+        /// Types into the item's field, or one of its cells, as the user would: each key's key-down event runs
+        /// before and after it; a character is added to the value, a backspace takes the last one off, a tab
+        /// leaves the field, which is validated first (changed when typed in since it was last left; refused,
+        /// the field is not left).
+        /// </summary>
+        internal void TypeIn(string colUID, int row, string text, Func<string> value, Action<string> setValue)
+        {
+            string field = colUID + "/" + row;
+            foreach (char key in text)
+            {
+                if (!RaiseKey(BoEventTypes.et_KEY_DOWN, true, colUID, row, key, false)) continue;
+                if (key == '\t')
+                {
+                    bool changed = typedIn.Contains(field);
+                    if (!RaiseKey(BoEventTypes.et_VALIDATE, true, colUID, row, 0, changed)) continue;
+                    typedIn.Remove(field);
+                    RaiseKey(BoEventTypes.et_VALIDATE, false, colUID, row, 0, changed);
+                }
+                else
+                {
+                    string v = value();
+                    setValue(key == '\b' ? v.Substring(0, Math.Max(0, v.Length - 1)) : v + key);
+                    typedIn.Add(field);
+                }
+                RaiseKey(BoEventTypes.et_KEY_DOWN, false, colUID, row, key, false);
+            }
+        }
+
+        private bool RaiseKey(BoEventTypes type, bool before, string colUID, int row, int charPressed, bool itemChanged)
+        {
+            return form.Application.RaiseItemEvent(new ItemEvent(form, type, before) { ItemUID = UniqueID, ColUID = colUID, Row = row, CharPressed = charPressed, ItemChanged = itemChanged });
         }
 
         private object CreateSpecific()

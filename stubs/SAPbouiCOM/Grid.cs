@@ -92,9 +92,7 @@ namespace SAPbouiCOM
 
         public GridColumn Item(object Index)
         {
-            GridColumn c = Index is string ? columns.FirstOrDefault(x => x.UniqueID == (string)Index) : columns.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (c == null) throw new ArgumentException("Column - Invalid column " + Index);
-            return c;
+            return Lookup.Item(columns, Index, c => c.UniqueID, "Column");
         }
 
         public IEnumerator GetEnumerator()
@@ -165,6 +163,13 @@ namespace SAPbouiCOM
             if (Raise(type, true, RowIndex, Modifiers)) Raise(type, false, RowIndex, Modifiers);
         }
 
+        /// <summary>Types into a cell as the user would: key by key, a tab leaves it (validated).</summary>
+        public void TypeIn(int RowIndex, string Text)
+        {
+            int r = grid.GetDataTableRowIndex(RowIndex);
+            grid.Item.TypeIn(UniqueID, RowIndex, Text, () => Convert.ToString(grid.DataTable.GetValue(UniqueID, r)), v => grid.DataTable.SetValue(UniqueID, r, v));
+        }
+
         public void PressLink(int RowIndex)
         {
             if (Raise(BoEventTypes.et_MATRIX_LINK_PRESSED, true, RowIndex, 0)) Raise(BoEventTypes.et_MATRIX_LINK_PRESSED, false, RowIndex, 0);
@@ -225,7 +230,10 @@ namespace SAPbouiCOM
         {
             if (column == null) return;
             BoEventTypes type = ClickType == BoCellClickType.ct_Double ? BoEventTypes.et_DOUBLE_CLICK : BoEventTypes.et_CLICK;
-            if (column.Raise(type, true, -1, Modifiers)) column.Raise(type, false, -1, Modifiers);
+            if (!column.Raise(type, true, -1, Modifiers)) return;
+            column.Raise(type, false, -1, Modifiers);
+            // a regular click also presses the title (row -1), on which a grid is sorted
+            if (ClickType == BoCellClickType.ct_Regular && column.Raise(BoEventTypes.et_ITEM_PRESSED, true, -1, Modifiers)) column.Raise(BoEventTypes.et_ITEM_PRESSED, false, -1, Modifiers);
         }
 
         public void Sort(BoGridSortType SortType)

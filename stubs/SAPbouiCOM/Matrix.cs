@@ -65,9 +65,7 @@ namespace SAPbouiCOM
 
         public Column Item(object Index)
         {
-            Column c = Index is string ? List.FirstOrDefault(x => x.UniqueID == (string)Index) : List.ElementAtOrDefault(Convert.ToInt32(Index));
-            if (c == null) throw new ArgumentException("Column - Invalid column " + Index);
-            return c;
+            return Lookup.Item(List, Index, c => c.UniqueID, "Column");
         }
     }
 
@@ -184,6 +182,12 @@ namespace SAPbouiCOM
                 control.Cell = this;
                 return control;
             }
+        }
+
+        /// <summary>Types into the cell as the user would: key by key, a tab leaves it (validated).</summary>
+        public void TypeIn(string Text)
+        {
+            column.Owner.TypeIn(column.UniqueID, row, Text, () => Value, v => Value = v);
         }
 
         /// <summary>Clicks the cell as the user would: the click event runs before and after.</summary>
