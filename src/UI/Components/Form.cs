@@ -229,6 +229,10 @@ namespace BelreLio.UI.Components
                 else
                 {
                     items.Add(i);
+                    // A web form lists its items from this list through its cache, which is
+                    // emptied so it takes in the new item.
+                    if (Global.View == Global.ViewState.WEB)
+                        internalForm.UpdateCache();
                 }
             }
             else

@@ -84,6 +84,10 @@ namespace BelreLio.UI.Components
             // add.
             menuItems.Add(item.UniqueID, item);
 			item.ParentUniqueId = ParentUniqueId;
+            // In WEB view menuItems is the shared MenuItemWeb list that the children are read from
+            // through the cache, which is emptied so it takes in the new item.
+            if (Global.View == Global.ViewState.WEB)
+                internalMenu.UpdateCache();
 		}
 
         /// <summary>
