@@ -40,6 +40,8 @@ namespace BelreLio.UI.Components.Windows
             else
                 this.BackColor = LayoutFactory.getDefaultInputFieldDisabledBgColor();
             this.EnabledChanged += new EventHandler(SAPTextBox_EnabledChanged);
+            this.ParentChanged += new EventHandler(SAPTextBox_ParentChanged);
+            this.TextChanged += new EventHandler(SAPTextBox_TextChanged);
             this.Height = LayoutFactory.getDefaultInputFieldHeight();
             this.BorderStyle = LayoutFactory.getDefaultInputFieldBorderStyle();
             this.Width = 137;
@@ -51,12 +53,17 @@ namespace BelreLio.UI.Components.Windows
 
         private void SAPTextBox_ParentChanged(object sender, EventArgs e)
         {
-
+            // The arrow sits in the same parent, just left of the field.
+            if (this.Parent != null)
+            {
+                this.Parent.Controls.Add(sapArrow);
+                sapArrow.Location = new Point(this.Left - sapArrow.Width - 2, this.Top + (this.Height - sapArrow.Height) / 2);
+            }
         }
 
         private void SAPTextBox_TextChanged(object sender, EventArgs e)
         {
-
+            sapArrow.Visible = linkedObjectType != "" && this.Text != "";
         }
        
 
@@ -90,7 +97,7 @@ namespace BelreLio.UI.Components.Windows
         public String LinkedObjectType
         {
             get { return this.linkedObjectType; }
-            set { this.linkedObjectType = value; }
+            set { this.linkedObjectType = value; SAPTextBox_TextChanged(this, EventArgs.Empty); }
         }
 
         private void SAPTextBox_EnabledChanged(object sender, EventArgs e)
@@ -153,6 +160,9 @@ namespace BelreLio.UI.Components.Windows
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
+            this.sapArrow = new SAPArrow(this.components);
+            this.sapArrow.Visible = false;
+            this.sapArrow.Click += new EventHandler(sapArrow_Click);
         }
     }
     #endregion
