@@ -77,6 +77,8 @@ namespace SAPbouiCOM
             // the client's own top menus, under which add-ons add their entries
             Menus.Add("43520", -1).String = "Modules";
             Menus.Add("1280", -1).String = "Data";
+            // the entry that F1 activates: help on the active form
+            Menus.Add("275", -1).String = "Help";
             StatusBar = new StatusBar(this);
             Desktop = new Desktop();
             Language = BoLanguages.ln_English;

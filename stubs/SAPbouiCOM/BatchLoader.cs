@@ -34,7 +34,7 @@ namespace SAPbouiCOM
                 LoadMenus(app, action, null);
             }
             // only a new form is loaded; an update changes a form that is already loaded
-            foreach (Form form in forms) app.Forms.Loaded(form);
+            foreach (Form form in added) app.Forms.Loaded(form);
             return forms;
         }
 

@@ -167,11 +167,10 @@ namespace BelreLio.UI.FunctionButton
         private Dictionary<string, List<FunctionButton>> buttons = new Dictionary<string, List<FunctionButton>>();
 
         /// <summary>
-        /// Keys of the entries that the last right click added to the context menu, the type of
-        /// the form it was on and the event built from it; Key is set when an entry is chosen.
+        /// The entries that the last right click added to the context menu and the event built
+        /// from it; Key is set when an entry is chosen.
         /// </summary>
-        private List<string> contextEntries = new List<string>();
-        private string contextFormType;
+        private List<FunctionButton> contextEntries = new List<FunctionButton>();
         private FunctionButtonEvent contextEvent;
 
         private FunctionButtonManager()
@@ -195,8 +194,7 @@ namespace BelreLio.UI.FunctionButton
         }
 
         /// <summary>
-        /// Registers the button for its form type; forms loaded from now on show it. Adding the
-        /// same object twice keeps one entry.
+        /// Registers the button for its form type; forms loaded from now on show it.
         /// </summary>
         public void AddItem(FunctionButton button)
         {
@@ -206,10 +204,7 @@ namespace BelreLio.UI.FunctionButton
                 list = new List<FunctionButton>();
                 buttons.Add(button.FormType, list);
             }
-            if (!list.Contains(button))
-            {
-                list.Add(button);
-            }
+            list.Add(button);
         }
 
         /// <summary>
@@ -231,7 +226,7 @@ namespace BelreLio.UI.FunctionButton
         private List<FunctionButton> GetButtons(string formType)
         {
             List<FunctionButton> list;
-            if (formType == null || !buttons.TryGetValue(formType, out list))
+            if (!buttons.TryGetValue(formType, out list))
             {
                 return new List<FunctionButton>();
             }
@@ -253,7 +248,7 @@ namespace BelreLio.UI.FunctionButton
                 {
                     foreach (FunctionButton button in GetButtons(pVal.FormTypeEx))
                     {
-                        if (!button.NoButton && button.Key == pVal.ItemUID && button.FunctionEvent != null)
+                        if (!button.NoButton && button.Key == pVal.ItemUID)
                         {
                             button.FunctionEvent(new FunctionButtonEvent(button.Key, pVal));
                         }
@@ -323,17 +318,16 @@ namespace BelreLio.UI.FunctionButton
                 if (contextEntries.Count > 0)
                 {
                     contextMenu = Components.MenuItem.GetFromUID(ContextMenuUID);
-                    foreach (string key in contextEntries)
+                    foreach (FunctionButton fb in contextEntries)
                     {
-                        if (contextMenu.SubMenus.Exists(key))
+                        if (contextMenu.SubMenus.Exists(fb.Key))
                         {
-                            contextMenu.SubMenus.Remove(key);
+                            contextMenu.SubMenus.Remove(fb.Key);
                         }
                     }
                 }
                 contextEntries.Clear();
                 contextEvent = null;
-                contextFormType = null;
 
                 if (buttons.Count == 0)
                     return;
@@ -352,10 +346,9 @@ namespace BelreLio.UI.FunctionButton
                     Components.MenuItem entry = Components.MenuItem.CreateNew(fb.Key);
                     entry.Value = fb.Value;
                     contextMenu.SubMenus.AddMenuItem(entry);
-                    contextEntries.Add(fb.Key);
+                    contextEntries.Add(fb);
                 }
                 contextMenu.Load();
-                contextFormType = ev.Form.Type;
                 contextEvent = ev;
             }
             catch (Exception e)
@@ -371,12 +364,12 @@ namespace BelreLio.UI.FunctionButton
         {
             try
             {
-                if (pVal.BeforeAction || contextEvent == null || !contextEntries.Contains(pVal.MenuUID))
+                if (pVal.BeforeAction)
                     return;
 
-                foreach (FunctionButton button in GetButtons(contextFormType))
+                foreach (FunctionButton button in contextEntries)
                 {
-                    if (button.Key == pVal.MenuUID && button.FunctionEvent != null)
+                    if (button.Key == pVal.MenuUID)
                     {
                         contextEvent.Key = button.Key;
                         button.FunctionEvent(contextEvent);
