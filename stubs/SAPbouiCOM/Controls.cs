@@ -109,7 +109,8 @@ namespace SAPbouiCOM
         /// <summary>Types into the field as the user would: key by key, a tab leaves it (validated).</summary>
         public void TypeIn(string Text)
         {
-            Item.TypeIn("", -1, Text, () => BoundValue, v => BoundValue = v);
+            if (Cell != null) Cell.TypeIn(Text);
+            else Item.TypeIn("", -1, Text, () => BoundValue, v => BoundValue = v);
         }
 
         /// <summary>Whether the field has the focus; setting true moves the focus to it.</summary>

@@ -79,6 +79,8 @@ namespace SAPbouiCOM
 
         internal void Select(Form form)
         {
+            // a closed form is gone from the client
+            if (!forms.Contains(form)) throw new InvalidOperationException("Form - Invalid Form " + form.UniqueID);
             if (active == form) return;
             if (active != null) application.RaiseItemEvent(new ItemEvent(active, BoEventTypes.et_FORM_DEACTIVATE, false));
             active = form;

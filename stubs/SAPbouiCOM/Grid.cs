@@ -26,9 +26,13 @@ namespace SAPbouiCOM
             this.item = item;
             Rows = new GridRows(this);
             RowHeaders = new RowHeaders();
+            RowsHeader = new GridColumn(this, "RowsHeader");
         }
 
         internal Item Item { get { return item; } }
+
+        /// <summary>The column of the row headers, which is not one of the table's.</summary>
+        internal GridColumn RowsHeader { get; private set; }
 
         /// <summary>The table shown; the grid's columns are its columns.</summary>
         public DataTable DataTable
@@ -92,7 +96,7 @@ namespace SAPbouiCOM
 
         public GridColumn Item(object Index)
         {
-            return Lookup.Item(columns, Index, c => c.UniqueID, "Column");
+            return Index as string == "RowsHeader" ? grid.RowsHeader : Lookup.Item(columns, Index, c => c.UniqueID, "Column");
         }
 
         public IEnumerator GetEnumerator()
@@ -156,11 +160,17 @@ namespace SAPbouiCOM
         public BoComboDisplayType DisplayType { get; set; }
         public ValidValues ValidValues { get; private set; }
 
-        /// <summary>Clicks a cell as the user would: the click event runs before and after.</summary>
+        /// <summary>Clicks a cell as the user would: the click event runs before and after; a click on a row's header selects the row.</summary>
         public void Click(int RowIndex, bool DoubleClick = false, int Modifiers = 0)
         {
             BoEventTypes type = DoubleClick ? BoEventTypes.et_DOUBLE_CLICK : BoEventTypes.et_CLICK;
-            if (Raise(type, true, RowIndex, Modifiers)) Raise(type, false, RowIndex, Modifiers);
+            if (!Raise(type, true, RowIndex, Modifiers)) return;
+            if (this == grid.RowsHeader && !DoubleClick && grid.SelectionMode != BoMatrixSelect.ms_None)
+            {
+                grid.Rows.SelectedRows.Clear();
+                grid.Rows.SelectedRows.Add(RowIndex);
+            }
+            Raise(type, false, RowIndex, Modifiers);
         }
 
         /// <summary>Types into a cell as the user would: key by key, a tab leaves it (validated).</summary>

@@ -8,6 +8,7 @@ CREATE TABLE DUMMY (DUMMY VARCHAR(1));
 INSERT INTO DUMMY VALUES ('X');
 
 CREATE FUNCTION IFNULL(anyelement, anyelement) RETURNS anyelement AS 'SELECT COALESCE($1, $2)' LANGUAGE SQL IMMUTABLE;
+CREATE DOMAIN NVARCHAR AS VARCHAR;
 
 -- company administration: name and number, date and money formats
 CREATE TABLE OADM (

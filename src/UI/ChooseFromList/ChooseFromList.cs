@@ -237,7 +237,7 @@ namespace BelreLio.UI.ChooseFromList
                 CloseForm();
             }
 
-            if (pVal.ItemUID == "3" && pVal.EventType == BoEventTypes.et_ITEM_PRESSED && pVal.Before_Action == false)
+            if (fUID == uid && pVal.ItemUID == "3" && pVal.EventType == BoEventTypes.et_ITEM_PRESSED && pVal.Before_Action == false)
             {
                 SAPbouiCOM.Form fm = B1Connector.GetB1Connector().Application.Forms.Item(uid);
                 Grid m = ((Grid)fm.Items.Item("1003").Specific);

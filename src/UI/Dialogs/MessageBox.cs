@@ -48,7 +48,7 @@ namespace BelreLio.UI.Dialogs
             if (Show(LanguageManager.TranslateKey(msg), 
                     LanguageManager.TranslateKey("Stop"), 
                     LanguageManager.TranslateKey("Continue"),
-                    Buttons.Button1) == Buttons.Button1)
+                    Buttons.Button1) == Buttons.Button2)
             {
                 doDbUpdate = true;
             }
