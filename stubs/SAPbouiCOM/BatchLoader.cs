@@ -24,7 +24,8 @@ namespace SAPbouiCOM
                 {
                     Form form = action.GetAttribute("type") == "update" ? app.Forms.Item(node.GetAttribute("uid")) : app.Forms.Create(Attr(node, "FormType", ""), node.GetAttribute("uid"), true);
                     LoadForm(form, node);
-                    loadedXml[form] = node;
+                    if (!loadedXml.ContainsKey(form)) loadedXml[form] = node;
+                    else foreach (XmlNode part in node.ChildNodes) loadedXml[form].AppendChild(loadedXml[form].OwnerDocument.ImportNode(part, true));
                     forms.Add(form);
                     if (action.GetAttribute("type") != "update") added.Add(form);
                 }
