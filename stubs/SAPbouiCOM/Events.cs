@@ -100,8 +100,6 @@ namespace SAPbouiCOM
         public string FormTypeEx { get; internal set; }
         public bool BeforeAction { get; internal set; }
         public bool ActionSuccess { get { return !BeforeAction; } }
-        public string ObjectKey { get; internal set; }
-        public string Type { get; internal set; }
     }
 
     public class PrintEventInfo

@@ -217,7 +217,7 @@ namespace SAPbouiCOM
             if (mode != BoFormMode.fm_ADD_MODE && mode != BoFormMode.fm_UPDATE_MODE) return;
             foreach (bool before in new[] { true, false })
             {
-                var info = new BusinessObjectInfo { EventType = type, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = before, ObjectKey = "", Type = "" };
+                var info = new BusinessObjectInfo { EventType = type, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = before };
                 if (!Application.RaiseFormDataEvent(info)) return;
             }
             if (mode == BoFormMode.fm_UPDATE_MODE) mode = BoFormMode.fm_OK_MODE;
