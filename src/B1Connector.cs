@@ -57,7 +57,8 @@ namespace BelreLio
                 // Stored before the database is opened, because the connectors read their settings
                 // through this instance.
                 instance = new B1Connector(app, (SAPbobsCOM.Company)app.Company.GetDICompany());
-                sapVersionInfo = instance.company.Version.ToString();
+                sapVersionInfo = VersionText(instance.company.Version);
+                Language.LanguageManager.Language = (Language.LanguageManager.Languages)app.Language;
                 instance.connectionString = DirectConnectionString();
                 instance.AttachEvents();
                 Debug.WriteMessage("Connected to the client, company " + instance.company.CompanyDB, Debug.DebugLevel.Debug);
@@ -83,17 +84,22 @@ namespace BelreLio
             instance = new B1Connector(null, diCompany);
             if (result == 0)
             {
-                sapVersionInfo = diCompany.Version.ToString();
+                sapVersionInfo = VersionText(diCompany.Version);
             }
             return result;
         }
 
         /// <summary>
-        /// The version of the connected client, as text.
+        /// The version of the connected client, as text (e.g. "9.30" for 930000).
         /// </summary>
         public static string SAPVersionInfo
         {
             get { return sapVersionInfo; }
+        }
+
+        private static string VersionText(int version)
+        {
+            return (version / 100000) + "." + (version / 1000 % 100).ToString("00");
         }
 
         #endregion

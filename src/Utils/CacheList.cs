@@ -47,7 +47,8 @@ namespace BelreLio.Utils
 		#region General Members
 
 		/// <summary>
-		/// Returns the cached value of the key; a key not cached yet is fetched and kept.
+		/// Returns the cached value of the key; a key not cached yet is fetched and kept, unless it
+		/// gives null.
 		/// </summary>
 		public TValue this[TKey key]
 		{
@@ -57,7 +58,8 @@ namespace BelreLio.Utils
 				if (!cache.TryGetValue(key, out value))
 				{
 					value = singleValue(key);
-					cache[key] = value;
+					if (value != null)
+						cache[key] = value;
 				}
 				return value;
 			}

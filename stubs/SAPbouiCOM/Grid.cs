@@ -301,9 +301,9 @@ namespace SAPbouiCOM
             if (!selected.Contains(RowIndex)) selected.Add(RowIndex);
         }
 
-        public void AddRange(int StartRowIndex, int EndRowIndex)
+        public void AddRange(int StartRowIndex, int RowCount)
         {
-            for (int i = StartRowIndex; i <= EndRowIndex; i++) Add(i);
+            for (int i = StartRowIndex; i < StartRowIndex + RowCount; i++) Add(i);
         }
 
         public void Remove(int RowIndex)

@@ -25,6 +25,8 @@ namespace BelreLio.Tests
             TextEdit cardName = TextEdit.CreateNew("txtCard");
             cardName.DataBind = DataBind.CreateNew();
             cardName.DataBind.SetBind(true, "CardName", "OCRD");
+            cardName.ForegroundColor = System.Drawing.Color.Red;
+            name.Active = true;
             ComboBox kind = ComboBox.CreateNew("cmbKind");
             kind.ValidValues = ValidValues.CreateNew();
             kind.ValidValues.Add("C", "Customer");
@@ -51,6 +53,10 @@ namespace BelreLio.Tests
             Assert.Equal("All items", client.Title);
             Assert.Equal(items.Select(i => i.UniqueID), client.Items.Cast<SAPbouiCOM.Item>().Select(i => i.UniqueID));
             foreach (Item i in items) Assert.Equal(i.GetType(), Item.GetFromUID(form, i.UniqueID).GetType());
+            foreach (Item i in items) Assert.Same(form, Item.GetFromUID(form, i.UniqueID).Form);
+            Assert.Equal("txtName", client.ActiveItem);
+            Assert.Equal(new[] { -1, 255 }, new[] { client.Items.Item("txtName").ForeColor, client.Items.Item("txtCard").ForeColor });
+            Assert.Equal(System.Drawing.Color.Empty, Item.GetFromUID(form, "txtName").ForegroundColor);
 
             TextEdit.GetFromUID(form, "txtName").Value = "Hans";
             Assert.Equal("Hans", client.DataSources.UserDataSources.Item("UD_NAME").ValueEx);
@@ -59,6 +65,8 @@ namespace BelreLio.Tests
             Assert.Equal("Muster AG", SystemDatasource.GetFromUID(form, "OCRD").GetValue("CardName", 0));
             ComboBox.GetFromUID(form, "cmbKind").Select("S", ComboBox.SearchKey.ByValue);
             Assert.Equal("Supplier", ComboBox.GetFromUID(form, "cmbKind").Selected.Description);
+            ComboBox.GetFromUID(form, "cmbKind").ValidValues.Remove(0);
+            Assert.Equal(new[] { "S" }, ComboBox.GetFromUID(form, "cmbKind").ValidValues.Values.Select(v => v.Value));
             CheckBox.GetFromUID(form, "chkActive").Checked = true;
             Assert.True(((SAPbouiCOM.CheckBox)client.Items.Item("chkActive").Specific).Checked);
             OptionButton.GetFromUID(form, "optA").Selected = true;

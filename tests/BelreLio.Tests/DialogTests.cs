@@ -193,6 +193,8 @@ namespace BelreLio.Tests
             var chosen = new List<DTOChooseFromListEvent>();
             var cfl = new DTOChooseFromList(false);
             cfl.ChooseFromListEvent += chosen.Add;
+            int closed = 0;
+            Form.AddHandler_Close("COR_FRM_DTOChsFrmList", ModeComponent.FormModes.ALL, e => closed++);
 
             Assert.False(cfl.ShowInstance(new DlgPart { Maker = "Zenith" }, new List<string> { "Maker" }));
             Assert.Equal("Washer", ((DlgPart)chosen.Single().SelectedDTOs.Single()).Title);
@@ -215,6 +217,7 @@ namespace BelreLio.Tests
                 list = OpenList("COR_FRM_DTOChsFrmList");
                 list.Items.Item("cancel").Click();
                 Assert.Equal(2, chosen.Count);
+                Assert.Equal(2, closed);
             }
             finally
             {

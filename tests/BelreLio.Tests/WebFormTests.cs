@@ -120,6 +120,18 @@ namespace BelreLio.Tests
                 check.Value = "Active";
                 check.Checked = true;
                 Assert.True(check.Checked);
+                var clicks = new System.Collections.Generic.List<string>();
+                check.AddHandler_Click(ModeComponent.FormModes.ALL, e => clicks.Add("any mode"));
+                check.AddHandler_Click(ModeComponent.FormModes.OK, e => clicks.Add("ok mode"));
+                form.Mode = Form.FormModes.OK;
+                check.Click(Item.ClickType.Regular);
+                Assert.Equal(new[] { "any mode", "ok mode" }, clicks);
+
+                OptionButton optA = OptionButton.CreateNew("WFT_OPA");
+                OptionButton optB = OptionButton.CreateNew("WFT_OPB");
+                form.AddItem(optA);
+                form.AddItem(optB);
+                optB.GroupWith("WFT_OPA");
 
                 Folder first = Folder.CreateNew("WFT_FLD1");
                 first.Pane = 1;
@@ -143,11 +155,18 @@ namespace BelreLio.Tests
                 Assert.Equal(new[] { "A:Alpha", "B:Beta" }, item("WFT_CMB").SelectNodes("validvalues/validvalue").Cast<XmlElement>().Select(v => v.GetAttribute("value") + ":" + v.GetAttribute("description")));
                 Assert.Equal("true", item("WFT_CHK").GetAttribute("checked"));
                 Assert.Equal("Active", item("WFT_CHK").GetAttribute("value"));
+                Assert.Equal(new[] { "WFT_OPA", "WFT_OPA" }, new[] { item("WFT_OPA").GetAttribute("groupname"), item("WFT_OPB").GetAttribute("groupname") });
                 Assert.Equal("2", item("WFT_FLD2").GetAttribute("panelevel"));
                 Assert.Equal("2", x.GetAttribute("panelevel"));
+
+                Form fromXml = Form.GetFormFromXML("<Application><forms><action type=\"add\"><form FormType=\"WFT_Xml\" uid=\"WFT_F4\"><items><action type=\"add\">"
+                    + "<item uid=\"WFT_XCHK\" type=\"121\"><specific caption=\"Paid\" val_on=\"1\" val_off=\"0\"/></item></action></items></form></action></forms></Application>");
+                CheckBox paid = CheckBox.GetFromUID(fromXml, "WFT_XCHK");
+                Assert.Equal(new[] { "Paid", "1", "0" }, new[] { paid.Value, paid.ValOn, paid.ValOff });
             }
             finally
             {
+                CloseWebForm("WFT_F4");
                 CloseWebForm("WFT_F2");
                 Global.View = Global.ViewState.SAP;
             }

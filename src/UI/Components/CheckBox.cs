@@ -213,14 +213,14 @@ namespace BelreLio.UI.Components
 				this.Value = node.Attributes["caption"].Value;
 			}
 
-			if (node.Attributes["valoff"] != null)
+			if (node.Attributes["val_off"] != null)
 			{
-				this.ValOff = node.Attributes["valoff"].Value;
+				this.ValOff = node.Attributes["val_off"].Value;
 			}
 
-			if (node.Attributes["valon"] != null)
+			if (node.Attributes["val_on"] != null)
 			{
-				this.ValOn = node.Attributes["valon"].Value;
+				this.ValOn = node.Attributes["val_on"].Value;
 			}
 
 			XmlNode dbNode = node.SelectSingleNode("databind");

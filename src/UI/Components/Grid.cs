@@ -824,11 +824,11 @@ namespace BelreLio.UI.Components
 			XmlNode rowHeaders = node.SelectSingleNode("RowHeaders");
 			if (rowHeaders != null)
 			{
-				if (rowHeaders.Attributes["width"] != null)
+				if (rowHeaders.Attributes["Width"] != null)
 				{
 					try
 					{
-						RowHeadersWidth = int.Parse(rowHeaders.Attributes["width"].Value);
+						RowHeadersWidth = int.Parse(rowHeaders.Attributes["Width"].Value);
 					}
 					catch (FormatException)
 					{

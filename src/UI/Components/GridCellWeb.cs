@@ -44,7 +44,7 @@ namespace BelreLio.UI.Components {
                 rowIndex,
                 eventType,
                 false,
-                ModeComponent.FormModes.ALL,
+                this.form.Mode,
                 true
             );
         }

@@ -64,7 +64,7 @@ namespace BelreLio.UI.Components {
                 -1,
                 eventType,
                 false,
-                ModeComponent.FormModes.ALL,
+                this.form.Mode,
                 true
             );
         }

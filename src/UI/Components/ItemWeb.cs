@@ -73,7 +73,7 @@ namespace BelreLio.UI.Components
             // like any other item event.
             ItemBase.ItemBase.Instance.ItemEvents.HandleEvent(this.form.Type,
                      this.form.UniqueID, this.UniqueID, "", -1, eventType,
-                     false, ModeComponent.FormModes.ALL, true);
+                     false, this.form.Mode, true);
         }
 
         /// <summary>

@@ -27,7 +27,8 @@ namespace BelreLio.UI.Components
             // Set through the property so the web bind gets this item and the change handler. The
             // wrapped button must be assigned first because the setter uses it.
             DataBind = DataBind.CreateNew();
-            // Each button starts in a group of its own until GroupWith names another.
+            // Each button starts in a group of its own until GroupWith names another. The uid is
+            // assigned after this, so GroupName falls back to it.
             groupName = optionButton.UniqueID;
         }
 
@@ -38,7 +39,7 @@ namespace BelreLio.UI.Components
 
         public string GroupName
         {
-            get { return groupName; }
+            get { return string.IsNullOrEmpty(groupName) ? optionButton.UniqueID : groupName; }
             set { groupName = value; }
         }
 

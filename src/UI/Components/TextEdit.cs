@@ -117,6 +117,8 @@ namespace BelreLio.UI.Components
                 if (!createdFromUid)
                 {
                     this.Value = value1;
+                    if (active)
+                        this.Active = true;
                 }
             }
         }

@@ -32,7 +32,7 @@ namespace BelreLio.UI.Components {
                 rowIndex,
                 SAPbouiCOM.BoEventTypes.et_MATRIX_LINK_PRESSED,
                 false,
-                ModeComponent.FormModes.ALL,
+                this.form.Mode,
                 true
             );
         }

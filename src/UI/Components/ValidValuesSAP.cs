@@ -51,7 +51,7 @@ namespace BelreLio.UI.Components {
 
         public void Remove(int index) {
             try {
-                this.sapValidValues.Remove(index,SAPbouiCOM.BoSearchKey.psk_ByDescription);
+                this.sapValidValues.Remove(index,SAPbouiCOM.BoSearchKey.psk_Index);
             } catch(Exception ex) {
                 throw new OperationNotAllowedException(ex.Message);
             }

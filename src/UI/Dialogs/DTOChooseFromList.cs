@@ -341,7 +341,7 @@ namespace BelreLio.UI.Dialogs
 
             frm.Load();
             frm.ShowToolbar = false;
-            frm.AddHandler_Close(ModeComponent.FormModes.ALL, null, FormCounterHandler);
+            frm.AddHandler_Close(ModeComponent.FormModes.ALL, FormCounterHandler);
             frm.DefButton = btnOk.UniqueID;
 
             

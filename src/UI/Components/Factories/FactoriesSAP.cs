@@ -1184,6 +1184,7 @@ namespace BelreLio.UI.Components.Factories
             extTextEdit.SAPObject = item;
             extTextEdit.FormUniqueId = form.UniqueID;
             extTextEdit.FormType = form.Type;
+            extTextEdit.Form = form;
             return extTextEdit;
         }
 
