@@ -72,6 +72,21 @@ namespace BelreLio
         /// </summary>
         public static int Connect(string user, string pw, string server, string db, string dbUser, string dbPW, bool trusted)
         {
+            SAPbobsCOM.Company diCompany = NewCompany(user, pw, server, db, dbUser, dbPW, trusted);
+            int result = diCompany.Connect();
+            instance = new B1Connector(null, diCompany);
+            if (result == 0)
+            {
+                sapVersionInfo = VersionText(diCompany.Version);
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// A DI company, not connected yet, for the given user on the given server and database.
+        /// </summary>
+        private static SAPbobsCOM.Company NewCompany(string user, string pw, string server, string db, string dbUser, string dbPW, bool trusted)
+        {
             SAPbobsCOM.Company diCompany = new SAPbobsCOM.Company();
             diCompany.Server = server;
             diCompany.CompanyDB = db;
@@ -80,13 +95,7 @@ namespace BelreLio
             diCompany.DbUserName = dbUser;
             diCompany.DbPassword = dbPW;
             diCompany.UseTrusted = trusted;
-            int result = diCompany.Connect();
-            instance = new B1Connector(null, diCompany);
-            if (result == 0)
-            {
-                sapVersionInfo = VersionText(diCompany.Version);
-            }
-            return result;
+            return diCompany;
         }
 
         /// <summary>
@@ -296,14 +305,7 @@ namespace BelreLio
         {
             SAPbobsCOM.Company old = company;
             old.Disconnect();
-            company = new SAPbobsCOM.Company();
-            company.Server = old.Server;
-            company.CompanyDB = old.CompanyDB;
-            company.UserName = old.UserName;
-            company.Password = old.Password;
-            company.DbUserName = old.DbUserName;
-            company.DbPassword = old.DbPassword;
-            company.UseTrusted = old.UseTrusted;
+            company = NewCompany(old.UserName, old.Password, old.Server, old.CompanyDB, old.DbUserName, old.DbPassword, old.UseTrusted);
             if (company.Connect() != 0)
             {
                 throw new B1ConnectionError("Could not reconnect the company: " + company.GetLastErrorDescription());
