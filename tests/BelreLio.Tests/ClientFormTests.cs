@@ -83,7 +83,32 @@ namespace BelreLio.Tests
             form.Close();
             Assert.DoesNotContain(app.Forms.Cast<SAPbouiCOM.Form>(), f => f.UniqueID == "BLT_ALL");
         }
-    
+
+        [Fact]
+        public void AFormKeepsItsModeAndHandlersUntilItReallyClosesInTheClient()
+        {
+            var app = Client.App;
+            var seen = new System.Collections.Generic.List<string>();
+            Form form = Form.CreateNewForm("BLTEST_CLS", "BLT_CLS");
+            form.Mode = ModeComponent.FormModes.FIND;
+            form.AddItem(Button.CreateNew("btnGo"));
+            form.Load();
+            Assert.Equal(SAPbouiCOM.BoFormMode.fm_FIND_MODE, app.Forms.Item("BLT_CLS").Mode);
+            form.AddHandler_Close(ModeComponent.FormModes.ALL, e => e.ExecuteSAPAction = seen.Count > 1);
+            Button.GetFromUID(form, "btnGo").AddHandler_ItemPressed(ModeComponent.FormModes.ALL, null, e => seen.Add("pressed " + e.FormUID));
+
+            form.Close();
+            app.Forms.Item("BLT_CLS").Items.Item("btnGo").Click();
+            app.Forms.Item("BLT_CLS").Items.Item("btnGo").Click();
+            app.Forms.Item("BLT_CLS").Close();
+            Form again = Form.CreateNewForm("BLTEST_CLS", "BLT_CLS");
+            again.AddItem(Button.CreateNew("btnGo"));
+            again.Load();
+            app.Forms.Item("BLT_CLS").Items.Item("btnGo").Click();
+            again.Close();
+            Assert.Equal(new[] { "pressed BLT_CLS", "pressed BLT_CLS" }, seen);
+        }
+
         internal const string BatchForm = @"<?xml version=""1.0"" encoding=""utf-16""?>
 <Application><forms><action type=""add""><form FormType=""BLTEST_XML"" uid=""{0}"" title=""From XML"" visible=""1"" left=""10"" top=""10"" width=""300"" height=""200"">
 <datasources><dbdatasources><action type=""add""><datasource tablename=""OCRD""/></action></dbdatasources>

@@ -71,7 +71,12 @@ namespace BelreLio.Tests
                 Assert.Equal("false", x.GetAttribute("isnew"));
                 Assert.Equal("false", ((XmlElement)x.SelectSingleNode("visibility/WEB")).GetAttribute("visible"));
 
+                int asked = 0;
+                form.AddHandler_Close(Form.FormModes.ALL, e => e.ExecuteSAPAction = ++asked > 1);
                 form.Close();
+                Assert.Contains(form, Form.GetAllForms());
+                form.Close();
+                Assert.Equal(2, asked);
                 Assert.DoesNotContain(Form.GetAllForms(), f => f.UniqueID == "WFT_F1");
             }
             finally

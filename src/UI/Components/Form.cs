@@ -283,12 +283,17 @@ namespace BelreLio.UI.Components
                 formClosingList.Add(uid, this);
 
                 internalForm.Close();
-                this.RemoveAllHandlers();
+                // Handlers are only removed when the form really closed: a refused close leaves it
+                // open with them. In the client, DisposeForm has already detached a closed form.
+                if (internalForm == null || Global.View == Global.ViewState.WEB && !FormWeb.FormExists(uid))
+                {
+                    this.RemoveAllHandlers();
+                }
             }
             finally
             {
                 // Runs even when closing throws, so a later Close on the same uid is not silently
-                // skipped. Handlers are only removed when internalForm.Close returns normally.
+                // skipped.
                 formClosingList.Remove(uid);
             }
         }
@@ -357,6 +362,10 @@ namespace BelreLio.UI.Components
                     // The new wrapper gets the same item, group, datasource and table lists, so
                     // anything added before the swap stays visible through it.
                     internalForm = Global.Factories.Form_GetInternal(false, this, value, items, groups, userDatasources, systemDatasources, dataTables);
+                    // However the client form is closed, DisposeForm runs when it unloads. Once per
+                    // wrapper, so binding the same wrapper again does not add it twice.
+                    RemoveHandler(new FormUnloadContainer(FormModes.ALL, false, DisposeForm));
+                    AddHandler(new FormUnloadContainer(FormModes.ALL, false, DisposeForm));
                 }
                 else
                 {

@@ -132,6 +132,8 @@ namespace BelreLio.UI.Components
                     {
                         dtable.SAPObject = form.SAPObject.DataSources.DataTables.Item(dtable.UniqueID);
                     }
+                    // The batch XML carries no mode, so the one set before loading is applied here.
+                    form.Mode = mode;
 
                     // These are the caller's own list instances, so clearing them empties them for
                     // the caller as well. Objects added later are the only ones a further Load

@@ -225,7 +225,8 @@ namespace BelreLio.UI.Components
                     menu.ToXml(action, xdoc);
                 }
                 // Cleared after writing, so a second ToXml call in SAP view emits an empty action
-                // element.
+                // element. BindLoaded binds the written items once the batch is loaded.
+                writtenItems.AddRange(menuItems.Values);
                 menuItems.Clear();
             }
             else
@@ -239,6 +240,25 @@ namespace BelreLio.UI.Components
             }
             Menus.AppendChild(action);
             parentNode.AppendChild(Menus);
+        }
+
+        /// <summary>
+        /// Items written by ToXml in SAP view and not yet bound to their client entries.
+        /// </summary>
+        private List<MenuItem> writtenItems = new List<MenuItem>();
+
+        /// <summary>
+        /// Binds the items that ToXml wrote to the client entries that the batch created, their
+        /// own sub menus first, while the items still hold the sub menus that were written.
+        /// </summary>
+        internal void BindLoaded()
+        {
+            foreach (MenuItem item in writtenItems)
+            {
+                item.SubMenus.BindLoaded();
+                item.SAPObject = MenuItem.SAPMenuList.Item(item.UniqueID);
+            }
+            writtenItems.Clear();
         }
 
         /// <summary>

@@ -107,28 +107,21 @@ namespace BelreLio.UI.Components
 			System.Xml.XmlNode xmlNodeMenus = xmlDoc.CreateElement("Application");
 			xmlDoc.AppendChild(xmlNodeMenus);
 
-			if (this.subMenu == null) // Save as menu item.
-			{
-				// Create new menus element
-				XmlNode xmlNodeApp = xmlDoc.CreateElement("Menus");
-				xmlNodeMenus.AppendChild(xmlNodeApp);
-				XmlElement xmlNodeAction = xmlDoc.CreateElement("action");
-				xmlNodeAction.SetAttribute("type", "add");
-				xmlNodeApp.AppendChild(xmlNodeAction);
+			// Create new menus element
+			XmlNode xmlNodeApp = xmlDoc.CreateElement("Menus");
+			xmlNodeMenus.AppendChild(xmlNodeApp);
+			XmlElement xmlNodeAction = xmlDoc.CreateElement("action");
+			xmlNodeAction.SetAttribute("type", "add");
+			xmlNodeApp.AppendChild(xmlNodeAction);
 
-				// Only this single entry is written, in an add action of its own Menus element
-				// under Application.
-				menuItem.ToXml(xmlNodeAction, xmlDoc);
-			}
-			else // Save default menu items and submenu
-			{
-				// The sub menu writes its own elements directly under Application.
-				this.SubMenus.ToXml(xmlNodeMenus, xmlDoc);
-			}
+			// This entry is written in an add action of its own Menus element under Application,
+			// with its sub menu nested inside it.
+			menuItem.ToXml(xmlNodeAction, xmlDoc);
 
 			// The batch must be applied before the lookup below, because the client entry under
 			// UniqueID only exists after this call.
 			B1Connector.GetB1Connector().Application.LoadBatchActions(xmlDoc.OuterXml);
+			this.SubMenus.BindLoaded();
 
 			// The id written into the XML has to equal UniqueID, or this lookup will not find the
 			// new entry.

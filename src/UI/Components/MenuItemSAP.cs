@@ -66,6 +66,10 @@ namespace BelreLio.UI.Components
 
 			// With no sub menu, an Application element with no children is sent.
 			B1Connector.GetB1Connector().Application.LoadBatchActions(xmlDoc.OuterXml);
+			if (this.SubMenus != null)
+			{
+				this.SubMenus.BindLoaded();
+			}
 		}
 
 		/// <summary>

@@ -679,22 +679,24 @@ namespace BelreLio.UI.Components.Factories
         public MenuItem MenuItem_GetFromUID(string uniqueId)
         {
             MenuItem newMenuItem = new MenuItem(true);
-            newMenuItem.SAPObject = SAPMenuList.Item(uniqueId);
-            if (newMenuItem.SAPObject == null)
+            SAPbouiCOM.MenuItem item = SAPMenuList.Item(uniqueId);
+            // Checked before the assignment, since the SAPObject setter uses the value.
+            if (item == null)
             {
                 throw new CouldNotCreateObjectException("Menu with unique id " + uniqueId + " not found");
             }
+            newMenuItem.SAPObject = item;
             return newMenuItem;
         }
 
         public MenuItem MenuItem_GetFromSAPObject(SAPbouiCOM.MenuItem item)
         {
             MenuItem newMenuItem = new MenuItem(true);
-            newMenuItem.SAPObject = item;
-            if (newMenuItem.SAPObject == null)
+            if (item == null)
             {
-                throw new CouldNotCreateObjectException("Menu with unique id " + item.UID + " not found");
+                throw new CouldNotCreateObjectException("Menu not found");
             }
+            newMenuItem.SAPObject = item;
             return newMenuItem;
         }
 
@@ -742,10 +744,15 @@ namespace BelreLio.UI.Components.Factories
         }
 
         /// <summary>
-        /// Always returns a client-backed MenuSAP; this factory has no in-memory menu.
+        /// A new menu without a client Menus collection is held in memory until it is loaded;
+        /// otherwise the menu is backed by the client's collection.
         /// </summary>
         public IMenu Menu_GetInternal(Menu menu, SAPbouiCOM.Menus sapMenus, string thisParentUniqueId)
         {
+            if (sapMenus == null)
+            {
+                return new MenuMemory { ParentUniqueId = thisParentUniqueId };
+            }
             return new MenuSAP(sapMenus, thisParentUniqueId);
         }
 
