@@ -65,6 +65,9 @@ namespace SAPbouiCOM
 
     public class Application
     {
+        /// <summary>The record-browsing entries under Data: first, previous, next and last record.</summary>
+        private static readonly string[] browseMenus = { "1290", "1289", "1288", "1291" };
+
         private readonly List<string> sentKeys = new List<string>();
 
         /// <summary>The client runs its own queries on its own connection; the add-on gets another company.</summary>
@@ -77,6 +80,8 @@ namespace SAPbouiCOM
             // the client's own top menus, under which add-ons add their entries
             Menus.Add("43520", -1).String = "Modules";
             Menus.Add("1280", -1).String = "Data";
+            string[] browseNames = { "First record", "Previous record", "Next record", "Last record" };
+            for (int i = 0; i < browseMenus.Length; i++) Menus.Item("1280").SubMenus.Add(browseMenus[i], -1).String = browseNames[i];
             // the entry that F1 activates: help on the active form
             Menus.Add("275", -1).String = "Help";
             StatusBar = new StatusBar(this);
@@ -146,12 +151,18 @@ namespace SAPbouiCOM
             sentKeys.Add(Keys);
         }
 
-        /// <summary>Activates a menu entry as the user would: the menu event runs before and after.</summary>
+        /// <summary>
+        /// Activates a menu entry as the user would: the menu event runs before and after; a record-browsing
+        /// entry shows another record on the active form.
+        /// </summary>
         public void ActivateMenuItem(string MenuUID)
         {
             MenuItem item = Menus.Item(MenuUID);
             if (item == null) throw new ArgumentException("Menu " + MenuUID + " not found");
-            if (RaiseMenuEvent(MenuUID, true)) RaiseMenuEvent(MenuUID, false);
+            if (!RaiseMenuEvent(MenuUID, true)) return;
+            int browse = Array.IndexOf(browseMenus, MenuUID);
+            if (browse >= 0) Forms.ActiveForm.Browse(browse);
+            RaiseMenuEvent(MenuUID, false);
         }
 
         /// <summary>Opens the form of an object type showing the record with the given key.</summary>

@@ -74,6 +74,7 @@ namespace SAPbouiCOM
         internal void Loaded(Form form)
         {
             if (form.Visible) active = form;
+            form.IsLoaded = true;
             application.RaiseItemEvent(new ItemEvent(form, BoEventTypes.et_FORM_LOAD, false));
         }
 
@@ -105,6 +106,8 @@ namespace SAPbouiCOM
         private BoFormMode mode = BoFormMode.fm_OK_MODE;
         private int paneLevel;
         private string activeItem = "";
+        private int width;
+        private int height;
 
         internal Form(Forms forms, string type, string uid, int typeCount)
         {
@@ -130,8 +133,8 @@ namespace SAPbouiCOM
         public string Title { get; set; }
         public int Left { get; set; }
         public int Top { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
+        public int Width { get { return width; } set { Resize(ref width, value); } }
+        public int Height { get { return height; } set { Resize(ref height, value); } }
         public int ClientWidth { get; set; }
         public int ClientHeight { get; set; }
         public bool Visible { get; set; }
@@ -141,6 +144,7 @@ namespace SAPbouiCOM
         public int SupportedModes { get; set; }
         public string DefButton { get; set; }
         public bool IsSystem { get; internal set; }
+        internal bool IsLoaded { get; set; }
         public bool Modal { get; internal set; }
         public Items Items { get; private set; }
         public DataSources DataSources { get; private set; }
@@ -166,15 +170,33 @@ namespace SAPbouiCOM
             set { paneLevel = value; }
         }
 
-        /// <summary>The item that has the focus. Setting an item that doesn't exist fails.</summary>
+        /// <summary>
+        /// The item that has the focus. Setting an item that doesn't exist fails; when another item takes
+        /// the focus, the old item's lost-focus and the new one's got-focus events run before and after.
+        /// </summary>
         public string ActiveItem
         {
             get { return activeItem; }
             set
             {
                 if (!Items.Exists(value)) throw new ArgumentException("Item - Invalid item " + value);
+                if (value == activeItem) return;
+                Item old = activeItem == "" ? null : Items.Item(activeItem);
+                if (old != null && !old.Raise(BoEventTypes.et_LOST_FOCUS, true)) return;
+                if (!Items.Item(value).Raise(BoEventTypes.et_GOT_FOCUS, true)) return;
                 activeItem = value;
+                if (old != null) old.Raise(BoEventTypes.et_LOST_FOCUS, false);
+                Items.Item(value).Raise(BoEventTypes.et_GOT_FOCUS, false);
             }
+        }
+
+        /// <summary>Sets the width or height; a loaded form's change runs the resize event before and after.</summary>
+        private void Resize(ref int size, int value)
+        {
+            bool resized = IsLoaded && size != value;
+            if (resized && !Application.RaiseItemEvent(new ItemEvent(this, BoEventTypes.et_FORM_RESIZE, true))) return;
+            size = value;
+            if (resized) Application.RaiseItemEvent(new ItemEvent(this, BoEventTypes.et_FORM_RESIZE, false));
         }
 
         public void Freeze(bool newVal)
@@ -221,6 +243,22 @@ namespace SAPbouiCOM
                 if (!Application.RaiseFormDataEvent(info)) return;
             }
             if (mode == BoFormMode.fm_UPDATE_MODE) mode = BoFormMode.fm_OK_MODE;
+        }
+
+        /// <summary>
+        /// Shows another record of the form's DB data source, as the record-browsing menu entries do (0 first,
+        /// 1 previous, 2 next, 3 last): the data-load event runs before and after; the bound items show the record.
+        /// </summary>
+        internal void Browse(int entry)
+        {
+            if (DataSources.DBDataSources.Count == 0) return;
+            DBDataSource ds = DataSources.DBDataSources.Item(0);
+            int offset = Math.Max(0, Math.Min(ds.Size - 1, new[] { 0, ds.Offset - 1, ds.Offset + 1, ds.Size - 1 }[entry]));
+            if (ds.Size == 0 || offset == ds.Offset) return;
+            var info = new BusinessObjectInfo { EventType = BoEventTypes.et_FORM_DATA_LOAD, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = true };
+            if (!Application.RaiseFormDataEvent(info)) return;
+            ds.Offset = offset;
+            Application.RaiseFormDataEvent(new BusinessObjectInfo { EventType = BoEventTypes.et_FORM_DATA_LOAD, FormUID = UniqueID, FormTypeEx = TypeEx });
         }
 
         private readonly Dictionary<string, bool> menuStatus = new Dictionary<string, bool>();
@@ -386,10 +424,11 @@ namespace SAPbouiCOM
         /// Types into the item's field, or one of its cells, as the user would: each key's key-down event runs
         /// before and after it; a character is added to the value, a backspace takes the last one off, a tab
         /// leaves the field, which is validated first (changed when typed in since it was last left; refused,
-        /// the field is not left).
+        /// the field is not left). A field typed into takes the focus.
         /// </summary>
         internal void TypeIn(string colUID, int row, string text, Func<string> value, Action<string> setValue)
         {
+            if (colUID == "") form.ActiveItem = UniqueID;
             string field = colUID + "/" + row;
             foreach (char key in text)
             {
