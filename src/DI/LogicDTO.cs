@@ -74,7 +74,8 @@ namespace BelreLio.DI
             if (loaded == true) return;
             if (dto == null) dto = Activator.CreateInstance<Dto>();
             SetDbID(dto);
-            dto.Load();
+            // The DTO's own Load does nothing once it has a row; its Refresh reads the row again.
+            dto.Refresh();
             MapItFrom(dto);
             loaded = true;
         }

@@ -540,11 +540,14 @@ namespace BelreLio.DI
             oRS = (Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.BoRecordset);
             // Callers pass the bare field name, as CUFD stores it (without U_).
             oRS.DoQuery("SELECT FIELDID FROM CUFD WHERE TABLEID = '" + EscapeLiteral(isSystem ? tableName : "@" + tableName) + "' AND ALIASID = '" + EscapeLiteral(fieldName) + "'");
+            // With no row, FIELDID reads 0, which can be another field's ID: there is nothing to remove.
+            bool found = !oRS.EoF;
             int resultValue = (int)oRS.Fields.Item("FIELDID").Value;
             ComObjects.FinalRelease(oRS);
             oRS = null;
             GC.WaitForPendingFinalizers();
             GC.Collect();
+            if (!found) return;
 
             UserFieldsMD tempUserField = (UserFieldsMD)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.oUserFields);            
 

@@ -268,7 +268,7 @@ namespace SAPbobsCOM
             List<DataColumn> columns = record.Columns.Cast<DataColumn>().Where(c => c.ColumnName != "Code").ToList();
             string sql = "UPDATE \"" + table + "\" SET " + string.Join(", ", columns.Select(c => "\"" + c.ColumnName + "\" = ?")) + " WHERE \"Code\" = ?";
             object[] values = columns.Select(c => record.Rows[0][c]).Concat(new object[] { Code }).ToArray();
-            return company.Try(-1, () => company.Execute(sql, values));
+            return company.Try(-1, () => { if (company.Execute(sql, values) == 0) throw new InvalidOperationException("No matching records found"); });
         }
     }
 

@@ -222,6 +222,7 @@ namespace BelreLio.Tests
             order.Refresh();
             Assert.Equal("Muster GmbH", order.Customer);
             Assert.True(order.Deleted);
+            Assert.Throws<Exception>(() => new DitOrder { Code = "99999999", Customer = "Lost" }.Save());
         }
 
         [Fact]
@@ -266,6 +267,9 @@ namespace BelreLio.Tests
             var task = new DitTaskItem("1");
             task.Load();
             Assert.Equal("Plan", task.Title);
+            new DitTaskItem("1") { Title = "Replan" }.Save();
+            task.Refresh();
+            Assert.Equal("Replan", task.Title);
             Assert.Equal("Build", ((DitTaskItem)task.MoveNext()).Title);
 
             new DitPartner().DAO.CreateTable();
@@ -293,6 +297,9 @@ namespace BelreLio.Tests
             Assert.True(dao.TableExists());
             Assert.Equal("Region,0,0,20,", FieldOf("OCRD", "DitRegion"));
             Assert.Equal("DitVisits,2,0,11,", FieldOf("OCRD", "DitVisits"));
+            string fields = Scalar("SELECT COUNT(*) FROM \"CUFD\" WHERE \"TableID\" = ?", "OCRD");
+            TableAccessor.removeField("DitNothing", "OCRD", true);
+            Assert.Equal(fields, Scalar("SELECT COUNT(*) FROM \"CUFD\" WHERE \"TableID\" = ?", "OCRD"));
 
             dao.RemoveTable();
             Assert.False(dao.TableExists());
