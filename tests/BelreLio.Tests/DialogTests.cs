@@ -235,7 +235,8 @@ namespace BelreLio.Tests
             form.AddItem(Button.CreateNew("3"));
             form.Load();
             var chosen = new List<UI.ChooseFromList.ChoosFromListResult>();
-            var cfl = new UI.ChooseFromList.ChooseFromList("Code", "SELECT Code, \"U_Title\" AS \"Title\" FROM \"@DLG_PARTS\" WHERE \"U_Maker\" = 'Acme' ORDER BY \"U_Title\"", "BLT_DLG4", "txtPart");
+            const string query = "SELECT \"U_Title\" AS \"Title\" FROM \"@DLG_PARTS\" WHERE \"U_Maker\" = 'Acme' ORDER BY \"U_Title\"";
+            var cfl = new UI.ChooseFromList.ChooseFromList("Code", query, "BLT_DLG4", "txtPart");
             cfl.ChooseFromListEvent += chosen.Add;
             try
             {
@@ -252,6 +253,11 @@ namespace BelreLio.Tests
                 Assert.DoesNotContain(app.Forms.Cast<SAPbouiCOM.Form>(), f => f.UniqueID == list.UniqueID);
                 Assert.Equal(new Dictionary<string, string> { { "Code", parts["Nut"] }, { "Title", "Nut" } }, chosen.Single().Values);
                 Assert.Equal("BLT_DLG4 txtPart", chosen.Single().FormUid + " " + chosen.Single().ItemUid);
+                cfl.ShowChooseFromList(parts["Bolt"]);
+                Assert.DoesNotContain(app.Forms.Cast<SAPbouiCOM.Form>(), f => f.UniqueID == list.UniqueID);
+                cfl.SQL = query;
+                cfl.ShowSelectFromList(parts["Nut"]);
+                Assert.True(((SAPbouiCOM.Grid)app.Forms.Item(list.UniqueID).Items.Item("1003").Specific).Rows.IsSelected(1));
             }
             finally
             {

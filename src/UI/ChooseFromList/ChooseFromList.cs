@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using SAPbouiCOM;
 using System.Xml;
 using System.IO;
+using System.Text.RegularExpressions;
 using BelreLio.Messaging;
 
 namespace BelreLio.UI.ChooseFromList
@@ -370,11 +371,11 @@ namespace BelreLio.UI.ChooseFromList
                     {
                         if (sql.ToLower().Contains("select distinct"))
                         {
-                            sql = sql.ToLower().Replace("select distinct ", "select distinct " + fieldname + ",");
+                            sql = Regex.Replace(sql, "select distinct ", k => k.Value + fieldname + ",", RegexOptions.IgnoreCase);
                         }
                         else
                         {
-                            sql = sql.ToLower().Replace("select ", "select " + fieldname + ",");
+                            sql = Regex.Replace(sql, "select ", k => k.Value + fieldname + ",", RegexOptions.IgnoreCase);
                         }
                     }
 
@@ -425,7 +426,7 @@ namespace BelreLio.UI.ChooseFromList
                 {
 
                 }
-                sql = sql.ToLower().Replace("select ", "select " + fieldname + ",");
+                sql = Regex.Replace(sql, "select ", k => k.Value + fieldname + ",", RegexOptions.IgnoreCase);
                 Debug.WLine(sql);
                 fm.DataSources.DataTables.Item("table").ExecuteQuery(sql);
                 m.SelectionMode = BoMatrixSelect.ms_Auto;
@@ -474,7 +475,7 @@ namespace BelreLio.UI.ChooseFromList
             try
             {
                 sql2 = ((SAPbobsCOM.Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset));
-                string query = sql.ToLower().Replace("where", "WHERE CAST(" + fieldname + " AS NVARCHAR) = '" + (value ?? "").Replace("'", "''") + "' AND ");
+                string query = Regex.Replace(sql, "where", k => "WHERE CAST(" + fieldname + " AS NVARCHAR) = '" + (value ?? "").Replace("'", "''") + "' AND ", RegexOptions.IgnoreCase);
                 Debug.WLine(query);
                 sql2.DoQuery(query);
                 if (sql2.RecordCount > 0)
