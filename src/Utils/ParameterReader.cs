@@ -145,7 +145,7 @@ namespace BelreLio.Utils
 
 				}
 
-				return ((fwUI.Grid)item).GetValue(colUID, row);
+				return ((fwUI.Grid)item).GetValue(colUID, row - 1);
 
 			}
 

@@ -62,8 +62,7 @@ namespace BelreLio.Utils
 		{
 			fwUI.Form frm = fwUI.Form.GetFormFromUID(formUID);
 			fwUI.Item item = frm.Items[itemUID];
-			// For matrices the row is 1-based and written at row - 1. For grids it is passed to
-			// SetValue as given.
+			// For grids and matrices the row is 1-based and written at row - 1.
 			WriteFormParameter(frm, item, colUID, row, value);
 		}
 
@@ -119,7 +118,7 @@ namespace BelreLio.Utils
 				else if (item is fwUI.Grid)
 				{
 					//check for Grid
-					((fwUI.Grid)item).SetValue(colUID, row, value);
+					((fwUI.Grid)item).SetValue(colUID, row - 1, value);
 				}
 				else if (item is fwUI.Matrix)
 				{
