@@ -182,11 +182,12 @@ namespace SAPbouiCOM
                 if (!Items.Exists(value)) throw new ArgumentException("Item - Invalid item " + value);
                 if (value == activeItem) return;
                 Item old = activeItem == "" ? null : Items.Item(activeItem);
+                Item next = Items.Item(value);
                 if (old != null && !old.Raise(BoEventTypes.et_LOST_FOCUS, true)) return;
-                if (!Items.Item(value).Raise(BoEventTypes.et_GOT_FOCUS, true)) return;
+                if (!next.Raise(BoEventTypes.et_GOT_FOCUS, true)) return;
                 activeItem = value;
                 if (old != null) old.Raise(BoEventTypes.et_LOST_FOCUS, false);
-                Items.Item(value).Raise(BoEventTypes.et_GOT_FOCUS, false);
+                next.Raise(BoEventTypes.et_GOT_FOCUS, false);
             }
         }
 
@@ -239,8 +240,7 @@ namespace SAPbouiCOM
             if (mode != BoFormMode.fm_ADD_MODE && mode != BoFormMode.fm_UPDATE_MODE) return;
             foreach (bool before in new[] { true, false })
             {
-                var info = new BusinessObjectInfo { EventType = type, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = before };
-                if (!Application.RaiseFormDataEvent(info)) return;
+                if (!RaiseFormData(type, before)) return;
             }
             if (mode == BoFormMode.fm_UPDATE_MODE) mode = BoFormMode.fm_OK_MODE;
         }
@@ -255,10 +255,15 @@ namespace SAPbouiCOM
             DBDataSource ds = DataSources.DBDataSources.Item(0);
             int offset = Math.Max(0, Math.Min(ds.Size - 1, new[] { 0, ds.Offset - 1, ds.Offset + 1, ds.Size - 1 }[entry]));
             if (ds.Size == 0 || offset == ds.Offset) return;
-            var info = new BusinessObjectInfo { EventType = BoEventTypes.et_FORM_DATA_LOAD, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = true };
-            if (!Application.RaiseFormDataEvent(info)) return;
+            if (!RaiseFormData(BoEventTypes.et_FORM_DATA_LOAD, true)) return;
             ds.Offset = offset;
-            Application.RaiseFormDataEvent(new BusinessObjectInfo { EventType = BoEventTypes.et_FORM_DATA_LOAD, FormUID = UniqueID, FormTypeEx = TypeEx });
+            RaiseFormData(BoEventTypes.et_FORM_DATA_LOAD, false);
+        }
+
+        /// <summary>Raises a form-data event of this form; false when a handler refused it.</summary>
+        private bool RaiseFormData(BoEventTypes type, bool before)
+        {
+            return Application.RaiseFormDataEvent(new BusinessObjectInfo { EventType = type, FormUID = UniqueID, FormTypeEx = TypeEx, BeforeAction = before });
         }
 
         private readonly Dictionary<string, bool> menuStatus = new Dictionary<string, bool>();

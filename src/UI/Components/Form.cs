@@ -284,8 +284,8 @@ namespace BelreLio.UI.Components
 
                 internalForm.Close();
                 // Handlers are only removed when the form really closed: a refused close leaves it
-                // open with them. In the client, DisposeForm has already detached a closed form.
-                if (internalForm == null || Global.View == Global.ViewState.WEB && !FormWeb.FormExists(uid))
+                // open with them. In the client, DisposeForm removes them when the form unloads.
+                if (Global.View == Global.ViewState.WEB && !FormWeb.FormExists(uid))
                 {
                     this.RemoveAllHandlers();
                 }
