@@ -21,7 +21,8 @@ namespace SAPbouiCOM
 
     /// <summary>
     /// Connects an add-on to the running client. The connection string names the stand-in company as
-    /// key=value pairs: Server, CompanyDB, UserName, Password, DbUserName, DbPassword.
+    /// key=value pairs: Server, CompanyDB, UserName, Password, DbUserName, DbPassword; Language, a number
+    /// of BoLanguages, is the language the client runs in (English when not given).
     /// </summary>
     public class SboGuiApi
     {
@@ -36,6 +37,8 @@ namespace SAPbouiCOM
                 if (eq > 0) settings[part.Substring(0, eq).Trim()] = part.Substring(eq + 1).Trim();
             }
             application = new Application(Login(settings), Login(settings));
+            string language;
+            if (settings.TryGetValue("Language", out language)) application.Language = (BoLanguages)int.Parse(language);
         }
 
         /// <summary>A DI company logged on to the company the settings name.</summary>
@@ -86,7 +89,6 @@ namespace SAPbouiCOM
             Menus.Add("275", -1).String = "Help";
             StatusBar = new StatusBar(this);
             Desktop = new Desktop();
-            Language = BoLanguages.ln_English;
         }
 
         public event ApplicationItemEventHandler ItemEvent;
@@ -105,7 +107,19 @@ namespace SAPbouiCOM
         public Menus Menus { get; private set; }
         public StatusBar StatusBar { get; private set; }
         public Desktop Desktop { get; private set; }
-        public BoLanguages Language { get; set; }
+        private BoLanguages language = BoLanguages.ln_English;
+
+        /// <summary>The client's language; the user changing it raises the application event aet_LanguageChanged.</summary>
+        public BoLanguages Language
+        {
+            get { return language; }
+            set
+            {
+                if (value == language) return;
+                language = value;
+                if (AppEvent != null) AppEvent(BoAppEventTypes.aet_LanguageChanged);
+            }
+        }
 
         /// <summary>The height in pixels of the client's font.</summary>
         public int FontHeight { get; set; } = 12;

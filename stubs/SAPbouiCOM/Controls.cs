@@ -76,6 +76,12 @@ namespace SAPbouiCOM
         /// <summary>The matrix cell the control edits, if it is a cell's control.</summary>
         internal Cell Cell { get; set; }
 
+        /// <summary>Raises an item event of the control; a cell's control raises it with the cell's column and row.</summary>
+        internal bool Raise(BoEventTypes type, bool before)
+        {
+            return Cell != null ? Cell.Raise(type, before, 0) : item.Raise(type, before);
+        }
+
         internal string BoundValue
         {
             get { return Cell != null ? Cell.Value : DataBind.DataBound ? DataBind.Value : ownValue; }
@@ -176,9 +182,9 @@ namespace SAPbouiCOM
         public void Select(object Index, BoSearchKey SearchKey = BoSearchKey.psk_Index)
         {
             ValidValue v = ValidValues.Find(Index, SearchKey);
-            if (!Item.Raise(BoEventTypes.et_COMBO_SELECT, true)) return;
+            if (!Raise(BoEventTypes.et_COMBO_SELECT, true)) return;
             BoundValue = v.Value;
-            Item.Raise(BoEventTypes.et_COMBO_SELECT, false);
+            Raise(BoEventTypes.et_COMBO_SELECT, false);
         }
 
         /// <summary>Selects a valid value without raising events.</summary>

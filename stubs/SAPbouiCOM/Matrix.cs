@@ -195,13 +195,18 @@ namespace SAPbouiCOM
         {
             BoEventTypes type = ClickType == BoCellClickType.ct_Double ? BoEventTypes.et_DOUBLE_CLICK
                 : ClickType == BoCellClickType.ct_Linked ? BoEventTypes.et_MATRIX_LINK_PRESSED : BoEventTypes.et_CLICK;
-            Form form = column.Owner.Form;
             ((Matrix)column.Owner.Specific).Select(row);
             foreach (bool before in new[] { true, false })
             {
-                var e = new ItemEvent(form, type, before) { ItemUID = column.Owner.UniqueID, ColUID = column.UniqueID, Row = row, Modifiers = (BoModifiersEnum)Modifiers };
-                if (!form.Application.RaiseItemEvent(e)) return;
+                if (!Raise(type, before, Modifiers)) return;
             }
+        }
+
+        /// <summary>Raises an item event of the cell: with its column and row.</summary>
+        internal bool Raise(BoEventTypes type, bool before, int modifiers)
+        {
+            Form form = column.Owner.Form;
+            return form.Application.RaiseItemEvent(new ItemEvent(form, type, before) { ItemUID = column.Owner.UniqueID, ColUID = column.UniqueID, Row = row, Modifiers = (BoModifiersEnum)modifiers });
         }
     }
 }

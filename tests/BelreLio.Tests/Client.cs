@@ -33,8 +33,22 @@ namespace BelreLio.Tests
         /// </summary>
         internal static void Restore()
         {
-            typeof(B1Connector).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, connector);
+            Instance.SetValue(null, connector);
+            B1Connector.ClientConnectionString = ConnectionString;
             Global.View = Global.ViewState.SAP;
+        }
+
+        /// <summary>Starts the add-on again as the client would with another connection string; Restore puts the first start back.</summary>
+        internal static B1Connector Start(string connectionString)
+        {
+            Instance.SetValue(null, null);
+            B1Connector.ClientConnectionString = connectionString;
+            return B1Connector.GetB1Connector();
+        }
+
+        private static System.Reflection.FieldInfo Instance
+        {
+            get { return typeof(B1Connector).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static); }
         }
 
         internal static SAPbouiCOM.Application App

@@ -100,6 +100,12 @@ namespace BelreLio.Tests
                 Assert.Equal("C0002", ((SAPbouiCOM.EditText)code.Cells[1].Specific).Value);
                 code.Cells[1].Click(MatrixColumn.ClickTypes.Regular, MatrixColumn.Modifier.None);
                 Assert.Equal(2, matrix.SelectedRows.GetNextSelected(0, Matrix.SelectedMatrixRows.OrderTypes.RowOrder));
+
+                var seen = new System.Collections.Generic.List<string>();
+                MatrixColumn kind = matrix.Columns["colKind"];
+                kind.AddHandler_ComboSelect(ModeComponent.FormModes.ALL, e => seen.Add("before " + e.ColUID + " " + e.Row), e => seen.Add("after " + ((SAPbouiCOM.ComboBox)kind.Cells[e.Row - 1].Specific).Selected.Value));
+                ((SAPbouiCOM.ComboBox)kind.Cells[1].Specific).Select("L", SAPbouiCOM.BoSearchKey.psk_ByValue);
+                Assert.Equal(new[] { "before colKind 2", "after L" }, seen);
             }
             finally
             {

@@ -118,6 +118,7 @@ namespace BelreLio.Tests
 <item uid=""mtxCards"" type=""127"" left=""5"" top=""25"" width=""280"" height=""120""><specific><columns><action type=""add"">
 <column uid=""colCode"" type=""16"" title=""Code""><databind databound=""1"" table=""OCRD"" alias=""CardCode""/></column>
 <column uid=""colName"" type=""16"" title=""Name""><databind databound=""1"" table=""OCRD"" alias=""CardName""/></column>
+<column uid=""colKind"" type=""113"" title=""Kind""><ValidValues><action type=""add""><ValidValue value=""C"" description=""Customer""/><ValidValue value=""L"" description=""Lead""/></action></ValidValues></column>
 </action></columns></specific></item>
 </action></items></form></action></forms></Application>";
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BelreLio.Language;
 using Xunit;
 
@@ -12,6 +13,28 @@ namespace BelreLio.Tests
             var app = Client.App;
             Assert.Equal("BELRELIO", B1Connector.GetB1Connector().Company.CompanyDB);
             Assert.Equal("Belrelio Demo AG", Convert.ToString(B1Connector.GetB1Connector().ExecuteScalar("SELECT TOP 1 \"CompnyName\" FROM \"OADM\"")));
+        }
+
+        [Fact]
+        public void ClientStartedInGermanGivesItsLanguageAndItsChangesToTheAddOn()
+        {
+            var app = Client.App;
+            var seen = new List<SAPbouiCOM.BoAppEventTypes>();
+            Global.ApplicationEventHandler handler = seen.Add;
+            Global.ApplicationEvent += handler;
+            try
+            {
+                B1Connector german = Client.Start(Client.ConnectionString + ";Language=9");
+                Assert.Equal(LanguageManager.Languages.German, LanguageManager.Language);
+                german.Application.Language = SAPbouiCOM.BoLanguages.ln_English;
+                Assert.Equal(new[] { SAPbouiCOM.BoAppEventTypes.aet_LanguageChanged }, seen.ToArray());
+            }
+            finally
+            {
+                Global.ApplicationEvent -= handler;
+                LanguageManager.Language = LanguageManager.Languages.English;
+                Client.Restore();
+            }
         }
 
         [Fact]
