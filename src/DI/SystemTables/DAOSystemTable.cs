@@ -221,7 +221,9 @@ namespace BelreLio.DI.SystemTables
                 // This is done to test if the table or the underlying fields are existing or not
                 try
                 {
-                    B1Connector.GetB1Connector().ExecuteReader(query);
+                    using (DbDataReader checkReader = B1Connector.GetB1Connector().ExecuteReader(query))
+                    {
+                    }
                 }
                 catch
                 {
