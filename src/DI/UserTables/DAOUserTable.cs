@@ -449,8 +449,10 @@ namespace BelreLio.DI.UserTables
                             res.MoveNext();
                         }
                     }
-                    catch
+                    catch (Exception e)
                     {
+                        Debug.WriteMessage("GetByWhereClause failed: " + e, Debug.DebugLevel.Exception);
+                        throw;
                     }
                 }
                 finally
@@ -478,7 +480,7 @@ namespace BelreLio.DI.UserTables
                 CreateActualTable();
             }
 
-            String query = "SELECT Code";
+            String query = "SELECT [Code]";
             query = query + " FROM [@" + tablename.ToUpper() + "] ";
             query = query + whereString;
             if (Global.DbType == Global.DATABASE.HANA)
@@ -534,7 +536,7 @@ namespace BelreLio.DI.UserTables
             // a number.
             String query = "SELECT \"Code\" FROM \"@" + tablename.ToUpper() + "\" " +
                 "WHERE CAST(\"Code\" AS Numeric)=(SELECT MIN(CAST(\"Code\" AS NUMERIC)) AS \"Code\" FROM " +
-                "\"@" + tablename + "\" WHERE \"U_DeletedF\" <> 'Y')";
+                "\"@" + tablename.ToUpper() + "\" WHERE \"U_DeletedF\" <> 'Y')";
 
             String n = "";
 
@@ -566,7 +568,7 @@ namespace BelreLio.DI.UserTables
         {
             String query = "SELECT \"Code\" FROM \"@" + tablename.ToUpper() + "\" " +
                 "WHERE CAST(\"Code\" AS Numeric)=(SELECT MAX(CAST(\"Code\" AS NUMERIC)) AS \"Code\" FROM " +
-                "\"@" + tablename + "\" WHERE \"U_DeletedF\" <> 'Y')";
+                "\"@" + tablename.ToUpper() + "\" WHERE \"U_DeletedF\" <> 'Y')";
 
             String n = "";
             using (DbDataReader res = B1Connector.GetB1Connector().ExecuteReader(query))
@@ -602,7 +604,7 @@ namespace BelreLio.DI.UserTables
 
             String query = "SELECT \"Code\" FROM \"@" + tablename.ToUpper() + "\" " +
                 "WHERE CAST(\"Code\" AS Numeric)=(SELECT MAX(CAST(\"Code\" AS NUMERIC)) AS \"Code\" FROM " +
-                "\"@" + tablename + "\" WHERE CAST(\"Code\" AS NUMERIC)<" + dto.Code + " AND \"U_DeletedF\" <> 'Y')";
+                "\"@" + tablename.ToUpper() + "\" WHERE CAST(\"Code\" AS NUMERIC)<" + dto.Code + " AND \"U_DeletedF\" <> 'Y')";
 
             String n = "";
             try
@@ -644,7 +646,7 @@ namespace BelreLio.DI.UserTables
 
             String query = "SELECT \"Code\" FROM \"@" + tablename.ToUpper() + "\" " +
                 "WHERE CAST(\"Code\" AS Numeric)=(SELECT MIN(CAST(\"Code\" AS NUMERIC)) AS \"Code\" FROM " +
-                "\"@" + tablename + "\" WHERE CAST(\"Code\" AS NUMERIC)>" + dto.Code + " AND \"U_DeletedF\" <> 'Y')";
+                "\"@" + tablename.ToUpper() + "\" WHERE CAST(\"Code\" AS NUMERIC)>" + dto.Code + " AND \"U_DeletedF\" <> 'Y')";
 
             String n = "";
 
