@@ -90,8 +90,10 @@ namespace BelreLio.DI.UserTables
 
 		public object Clone()
 		{
-			// Shallow copy: the clone shares this record's DAO and copies its loaded flag.
-			return this.MemberwiseClone();
+			// Shallow copy: the clone gets its own DAO bound to itself and copies its loaded flag.
+			DTOUserTable clone = (DTOUserTable)this.MemberwiseClone();
+			clone.userTable = new DAOUserTable(clone);
+			return clone;
 		}
 	
 		public override string ToString() {
