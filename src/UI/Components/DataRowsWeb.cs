@@ -32,7 +32,7 @@ namespace BelreLio.UI.Components
 
         public void Clear()
         {
-            Remove(currentRow);
+            memoryDataTable.Rows.Clear();
         }
 
         public int Count
