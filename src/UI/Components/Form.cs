@@ -195,7 +195,13 @@ namespace BelreLio.UI.Components
         }
         public static List<Form> GetAllForms()
         {
-            return Global.Factories.Form_GetAllForms();
+            List<Form> forms = Global.Factories.Form_GetAllForms();
+            foreach (Form f in forms)
+            {
+                f.formType = f.Type;
+                f.formUniqueId = f.UniqueID;
+            }
+            return forms;
         }
         #endregion
 
