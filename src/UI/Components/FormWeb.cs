@@ -437,7 +437,7 @@ namespace BelreLio.UI.Components
 			try
 			{
 				// Writes to path, replacing any file already there.
-				file = new System.IO.StreamWriter(path);
+				file = new System.IO.StreamWriter(path, false, System.Text.Encoding.Unicode);
 				file.Write(GetAsXML());
 			}
 			catch (Exception exp)
