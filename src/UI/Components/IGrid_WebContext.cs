@@ -105,6 +105,7 @@ namespace BelreLio.UI.Components
             }
 
             this.dataTable.ExecuteQuery(query);
+            this.CollapseLevel = this.collapseLevel;
             CreateColumns();
             // Columns looked up one by one before this query would otherwise stay cached.
             this.columnsCache.UpdateCache();
@@ -175,7 +176,7 @@ namespace BelreLio.UI.Components
                     //
                     // Apply sorting for group by CollapseLevel
                     //
-                    for (int i = 0; i < this.collapseLevel; i++)
+                    for (int i = 0; i < this.collapseLevel && i < this.memoryDataTable.Columns.Count; i++)
                     {
                         if (i == 0)
                         {
