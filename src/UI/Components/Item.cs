@@ -888,6 +888,17 @@ namespace BelreLio.UI.Components
             {
                 UniqueID = node.Attributes["uid"].Value;
             }
+            if (node.Attributes["visible"] != null)
+            {
+                try
+                {
+                    Visible = (int.Parse(node.Attributes["visible"].Value) != 0);
+                }
+                catch (FormatException)
+                {
+                    throw new FormatException("The visible attribute has a wrong number format");
+                }
+            }
             if (node.Attributes["width"] != null)
             {
                 try
