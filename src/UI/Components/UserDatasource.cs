@@ -138,8 +138,8 @@ namespace BelreLio.UI.Components
             string oldVal = Value;
             internalDatasource = this.internalDatasource = Global.Factories.UserDatasource_GetInternal(value);
             // The old value is written back only for instances not created from a UID, and only
-            // when both the old and the new value are non-empty.
-            if (!createdFromUid && Value != "" && oldVal != "")
+            // when the old value is non-empty.
+            if (!createdFromUid && oldVal != "")
             {
                 Value = oldVal;
             }}   
