@@ -504,12 +504,12 @@ namespace BelreLio.UI.EventHandling.ItemEvents
                         // The before phase (third argument true) runs first. &= always evaluates
                         // its right side, so later keys still get their before phase even after an
                         // earlier handler cancelled.
-                        bubbleEvent &= this.Execute(key, new ChooseFromListWebEventParameter("",null,true ,0,colUID,(int)formMode,0,formType,formUID,innerEvent,itemChanged,itemUID,ItemEvent.ModifiersEnum.None,0,0));
+                        bubbleEvent &= this.Execute(key, new ChooseFromListWebEventParameter("",null,true ,0,colUID,(int)formMode,0,formType,formUID,innerEvent,itemChanged,itemUID,ItemEvent.ModifiersEnum.None,0,rowIndex));
                         // The after phase is skipped once any before handler so far returned
                         // false. It is also skipped if a handler deregistered this key meanwhile.
                         if (bubbleEvent && eventListeners.ContainsKey(key))
                         {
-                            this.Execute(key, new ChooseFromListWebEventParameter("",null,false ,0,colUID,(int)formMode,0,formType,formUID,innerEvent,itemChanged,itemUID,ItemEvent.ModifiersEnum.None,0,0));
+                            this.Execute(key, new ChooseFromListWebEventParameter("",null,false ,0,colUID,(int)formMode,0,formType,formUID,innerEvent,itemChanged,itemUID,ItemEvent.ModifiersEnum.None,0,rowIndex));
                         }
                     }
                     else
