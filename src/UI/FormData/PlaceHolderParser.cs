@@ -124,7 +124,12 @@ namespace BelreLio.UI.FormData
                 }
                 else // row number was not specified
                 {
-                    formInfo.Format = placeHolder.Substring(form + 1, placeHolder.Length - form - 2);
+                    string last = placeHolder.Substring(form + 1, placeHolder.Length - form - 2);
+                    // a digit segment other than the "0" format is the row number
+                    if (last != "0" && Regex.IsMatch(last, @"^\d+$"))
+                        formInfo.Row = Int32.Parse(last);
+                    else
+                        formInfo.Format = last;
                 }
             }
             else // format and row number are not specified in placeholder string (should be a TextEdit)
