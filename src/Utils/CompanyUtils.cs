@@ -404,90 +404,90 @@ namespace BelreLio.Utils
                             // character of the whole value is raised.
                             if(format.Contains("$1[P"))
                             {
-                                street = street.Substring(0, 1).ToUpper() + street.Substring(1).ToLower();
+                                street = street.Length > 0 ? street.Substring(0, 1).ToUpper() + street.Substring(1).ToLower() : street;
                             }
 
                             if(format.Contains("$2[P"))
                             {
-                                city = city.Substring(0, 1).ToUpper() + city.Substring(1).ToLower();
+                                city = city.Length > 0 ? city.Substring(0, 1).ToUpper() + city.Substring(1).ToLower() : city;
                             }
 
                             if(format.Contains("$3[P"))
                             {
-                                zipCode = zipCode.Substring(0, 1).ToUpper() + zipCode.Substring(1).ToLower();
+                                zipCode = zipCode.Length > 0 ? zipCode.Substring(0, 1).ToUpper() + zipCode.Substring(1).ToLower() : zipCode;
                             }
 
                             if(format.Contains("$4[P"))
                             {
-                                county = county.Substring(0, 1).ToUpper() + county.Substring(1).ToLower();
+                                county = county.Length > 0 ? county.Substring(0, 1).ToUpper() + county.Substring(1).ToLower() : county;
                             }
 
                             if(format.Contains("$5[PD"))
                             {
-                                stateName = stateName.Substring(0, 1).ToUpper() + stateName.Substring(1).ToLower();
+                                stateName = stateName.Length > 0 ? stateName.Substring(0, 1).ToUpper() + stateName.Substring(1).ToLower() : stateName;
                             }
                             else if(format.Contains("$5[P"))
                             {
-                                state = state.Substring(0, 1).ToUpper() + state.Substring(1).ToLower();
+                                state = state.Length > 0 ? state.Substring(0, 1).ToUpper() + state.Substring(1).ToLower() : state;
                             }
 
                             if(format.Contains("$6[PD"))
                             {
-                                countryName = countryName.Substring(0, 1).ToUpper() + countryName.Substring(1).ToLower();
+                                countryName = countryName.Length > 0 ? countryName.Substring(0, 1).ToUpper() + countryName.Substring(1).ToLower() : countryName;
                             }
                             else if(format.Contains("$6[P"))
                             {
-                                country = country.Substring(0, 1).ToUpper() + country.Substring(1).ToLower();
+                                country = country.Length > 0 ? country.Substring(0, 1).ToUpper() + country.Substring(1).ToLower() : country;
                             }
 
                             if(format.Contains("$7[P"))
                             {
-                                block = block.Substring(0, 1).ToUpper() + block.Substring(1).ToLower();
+                                block = block.Length > 0 ? block.Substring(0, 1).ToUpper() + block.Substring(1).ToLower() : block;
                             }
 
                             if(format.Contains("$8[P"))
                             {
-                                address2 = address2.Substring(0, 1).ToUpper() + address2.Substring(1).ToLower();
+                                address2 = address2.Length > 0 ? address2.Substring(0, 1).ToUpper() + address2.Substring(1).ToLower() : address2;
                             }
 
                             if(format.Contains("$9[P"))
                             {
-                                address3 = address3.Substring(0, 1).ToUpper() + address3.Substring(1).ToLower();
+                                address3 = address3.Length > 0 ? address3.Substring(0, 1).ToUpper() + address3.Substring(1).ToLower() : address3;
                             }
 
                             if(format.Contains("$B[P"))
                             {
-                                building = building.Substring(0, 1).ToUpper() + building.Substring(1).ToLower();
+                                building = building.Length > 0 ? building.Substring(0, 1).ToUpper() + building.Substring(1).ToLower() : building;
                             }
 
                             if(format.Contains("$T[P"))
                             {
-                                streetNo = streetNo.Substring(0, 1).ToUpper() + streetNo.Substring(1).ToLower();
+                                streetNo = streetNo.Length > 0 ? streetNo.Substring(0, 1).ToUpper() + streetNo.Substring(1).ToLower() : streetNo;
                             }
 
                             if(format.Contains("${FN}[P"))
                             {
-                                firstName = firstName.Substring(0, 1).ToUpper() + firstName.Substring(1).ToLower();
+                                firstName = firstName.Length > 0 ? firstName.Substring(0, 1).ToUpper() + firstName.Substring(1).ToLower() : firstName;
                             }
 
                             if(format.Contains("${MN}[P"))
                             {
-                                middleName = middleName.Substring(0, 1).ToUpper() + middleName.Substring(1).ToLower();
+                                middleName = middleName.Length > 0 ? middleName.Substring(0, 1).ToUpper() + middleName.Substring(1).ToLower() : middleName;
                             }
 
                             if(format.Contains("${LN}[P"))
                             {
-                                lastName = lastName.Substring(0, 1).ToUpper() + lastName.Substring(1).ToLower();
+                                lastName = lastName.Length > 0 ? lastName.Substring(0, 1).ToUpper() + lastName.Substring(1).ToLower() : lastName;
                             }
 
                             if(format.Contains("${TITLE}[P"))
                             {
-                                title = title.Substring(0, 1).ToUpper() + title.Substring(1).ToLower();
+                                title = title.Length > 0 ? title.Substring(0, 1).ToUpper() + title.Substring(1).ToLower() : title;
                             }
 
                             if(format.Contains("${POSITION}[P"))
                             {
-                                position = position.Substring(0, 1).ToUpper() + position.Substring(1).ToLower();
+                                position = position.Length > 0 ? position.Substring(0, 1).ToUpper() + position.Substring(1).ToLower() : position;
                             }
 
                             // Example: "$1[U]$N$3 $2" splits into "", "1[U]", "N", "3 " and "2",
