@@ -203,7 +203,7 @@ namespace BelreLio.Utils
 		/// 2400.50 and Currency "CHF".
 		/// </summary>
 		public static Money ConvertStringToMoney(String value, FORMAT valueFormat) {
-			string regexPatternNumber = @"([\+\-]?\d{1,3}[\@THO_SEP\d{1,3}]+\@DEC_SEP\d{1,3})|([\+\-]?\d\@DEC_SEP\d{1,3})|([\+\-]?\d{1,3})";
+			string regexPatternNumber = @"([\+\-]?\d{1,3}[\@THO_SEP\d{1,3}]+\@DEC_SEP\d{1,3})|([\+\-]?\d\@DEC_SEP\d{1,3})|([\+\-]?\d+)";
 			string regexPatternCurrency = @"[^0-9\+\-\s\@THO_SEP\@DEC_SEP].*(?<![0-9\+\-\s\@THO_SEP\@DEC_SEP])";
 			String DecSep = null;
 			String ThoSep = null;
