@@ -317,7 +317,7 @@ namespace BelreLio.Utils
 
 					// D: the value is quoted the same way and wrapped with style 120.
 					if (dataType == "D")
-						data = "CONVERT('" + data.Replace("'", "''") + "',120)";
+						data = "CONVERT(datetime, '" + data.Replace("'", "''") + "',120)";
 
 					// Add cannot meet a duplicate key, because cached keys return before reaching
 					// this line.
