@@ -238,6 +238,8 @@ namespace BelreLio.Utils.Windows
 		/// <returns>System.Drawing.Rectangle</returns>
 		public virtual System.Drawing.Rectangle GetDimensions( IntPtr hwnd ) {
 			SAPMdiHandles.GetWindowRect( hwnd.ToInt32(), ref mdiRect ); 
+			mdiRect.Width -= mdiRect.X;
+			mdiRect.Height -= mdiRect.Y;
 			return mdiRect;
 		}
 
