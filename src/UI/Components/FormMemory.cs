@@ -259,7 +259,7 @@ namespace BelreLio.UI.Components
             {
                 // An existing file at path is overwritten. Any failure is rethrown as IOException,
                 // and the finally block closes the writer in every case.
-                outStream = new StreamWriter(path);
+                outStream = new StreamWriter(path, false, System.Text.Encoding.Unicode);
                 outStream.Write(GetAsXML());
             }
             catch (Exception e) { throw new IOException("Could not save form: " + e.Message); }
