@@ -14,7 +14,9 @@ namespace BelreLio.Tests
             var app = Client.App;
             Form form = Form.CreateNewForm("BLTEST_ALL", "BLT_ALL");
             form.Value = "All items";
-            form.AddUserDatasource(UserDatasource.CreateNew("UD_NAME"));
+            UserDatasource ud = UserDatasource.CreateNew("UD_NAME");
+            ud.Value = "Preset";
+            form.AddUserDatasource(ud);
             SystemDatasource ocrd = SystemDatasource.CreateNew();
             ocrd.UniqueID = "OCRD";
             form.AddSystemDatasource(ocrd);
@@ -58,6 +60,7 @@ namespace BelreLio.Tests
             Assert.Equal(new[] { -1, 255 }, new[] { client.Items.Item("txtName").ForeColor, client.Items.Item("txtCard").ForeColor });
             Assert.Equal(System.Drawing.Color.Empty, Item.GetFromUID(form, "txtName").ForegroundColor);
 
+            Assert.Equal("Preset", client.DataSources.UserDataSources.Item("UD_NAME").ValueEx);
             TextEdit.GetFromUID(form, "txtName").Value = "Hans";
             Assert.Equal("Hans", client.DataSources.UserDataSources.Item("UD_NAME").ValueEx);
             SystemDatasource.GetFromUID(form, "OCRD").InsertRecord(0);

@@ -23,6 +23,7 @@ namespace BelreLio.Tests
             var money = Misc.ConvertStringToMoney("CHF 1'234.50", Misc.FORMAT.SAP);
             Assert.Equal(1234.50m, money.Amount);
             Assert.Equal("CHF", money.Currency);
+            Assert.Equal(2400m, Misc.ConvertStringToMoney("2400 CHF", Misc.FORMAT.SAP).Amount);
             Misc.SetSAPCultureAsDefault();
             try
             {

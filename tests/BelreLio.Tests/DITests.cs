@@ -222,6 +222,11 @@ namespace BelreLio.Tests
             order.Refresh();
             Assert.Equal("Muster GmbH", order.Customer);
             Assert.True(order.Deleted);
+            var copy = (DitOrder)order.Clone();
+            copy.Customer = "Kopie AG";
+            copy.Save();
+            order.Refresh();
+            Assert.Equal("Kopie AG", order.Customer);
             Assert.Throws<Exception>(() => new DitOrder { Code = "99999999", Customer = "Lost" }.Save());
         }
 

@@ -44,11 +44,11 @@ namespace BelreLio.Tests
             {
                 TextEdit.GetFromUID(form, "txtAmt").Value = "CHF 1'234.50";
                 string query = "WHERE \"CardName\" = '$[OCRD.CardName]' AND \"Balance\" > $[$txtAmt.0.Number] AND \"Currency\" = '$[$txtAmt.0.Currency]'"
-                    + " AND \"Partner\" = '$[$mtxCards.colName.0.2]' AND \"Active\" = '$[$chkActive.0]'";
+                    + " AND \"Partner\" = '$[$mtxCards.colName.0.2]' AND \"Second\" = '$[$mtxCards.colName.2]' AND \"Active\" = '$[$chkActive.0]'";
 
                 var values = PlaceHolderParser.GetPlaceHolders(query).Select(p => p + "=" + FormDataHelper.GetFormData(form, -1, p));
                 Assert.Equal(new[] { "$[OCRD.CardName]=Muster AG", "$[$txtAmt.0.Number]=1234.50", "$[$txtAmt.0.Currency]=CHF",
-                    "$[$mtxCards.colName.0.2]=Beispiel GmbH", "$[$chkActive.0]=N" }, values);
+                    "$[$mtxCards.colName.0.2]=Beispiel GmbH", "$[$mtxCards.colName.2]=Beispiel GmbH", "$[$chkActive.0]=N" }, values);
 
                 FormDataHelper.SetFormData(form, -1, "$[OCRD.CardName]", "Neu AG");
                 FormDataHelper.SetFormData(form, -1, "$[$mtxCards.colOk.0.2]", "Y");

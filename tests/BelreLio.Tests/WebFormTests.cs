@@ -53,6 +53,12 @@ namespace BelreLio.Tests
                 Assert.Equal(2, form.PaneLevel);
                 form.Select();
                 Assert.True(form.Selected);
+                string path = System.IO.Path.GetTempFileName();
+                form.SaveToXml(path);
+                var saved = new XmlDocument();
+                saved.Load(path);
+                System.IO.File.Delete(path);
+                Assert.NotNull(saved.SelectSingleNode("Application/forms"));
 
                 XmlElement x = FrameworkXml(form);
                 Assert.Equal("WFT_Form", x.GetAttribute("type"));
@@ -190,6 +196,7 @@ namespace BelreLio.Tests
                 form.AddItem(grid);
                 string query = "SELECT \"CardCode\" AS \"code\", \"CardName\" AS \"name\" FROM \"OCRD\" WHERE \"CardCode\" = 'C0001'";
                 grid.SelectedRows.Add(0);
+                grid.CollapseLevel = 1;
                 grid.ExecuteQuery(query);
                 Assert.Equal(0, grid.SelectedRows.Count);
                 Assert.Equal("Muster AG", grid.Columns["name"].Cells[0].Value);
@@ -224,6 +231,8 @@ namespace BelreLio.Tests
                 Assert.Equal("C0002", ((XmlElement)rows[1].SelectSingleNode("cells/cell[@uid='code']")).GetAttribute("value"));
                 Assert.Equal("", ((XmlElement)rows[0]).GetAttribute("selected"));
                 Assert.Equal("true", ((XmlElement)rows[1]).GetAttribute("selected"));
+                grid.DataTable.Rows.Clear();
+                Assert.Equal(0, grid.DataTable.Rows.Count);
             }
             finally
             {
