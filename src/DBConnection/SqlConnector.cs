@@ -75,26 +75,26 @@ namespace BelreLio.DBConnection
             SqlConnStringBuilder ret = null;
             try
             {
-                DBConnection.SwissAddOnDB.GeneralConf wm = new DBConnection.SwissAddOnDB.GeneralConf();
-                System.Collections.Generic.List<DI.IDTO> list = wm.DAO.GetByWhereClause("");
+                DBConnection.SwissAddOnDB.GeneralConf genConf = new DBConnection.SwissAddOnDB.GeneralConf();
+                System.Collections.Generic.List<DI.IDTO> list = genConf.DAO.GetByWhereClause("");
                 if (list.Count > 0)
                 {
-                    wm = (DBConnection.SwissAddOnDB.GeneralConf)list[0];
+                    genConf = (DBConnection.SwissAddOnDB.GeneralConf)list[0];
                 }
                 else
                 {
-                    wm = new DBConnection.SwissAddOnDB.GeneralConf();
-                    wm.ConnectionString = new SqlConnStringBuilder();
-                    wm.ConnectionString.Database = "";
-                    wm.ConnectionString.Password = "";
-                    wm.ConnectionString.Server = "";
-                    wm.ConnectionString.UserID = "";
-                    wm.ConnectionString.Authentication = false;
-                    wm.Save();
+                    genConf = new DBConnection.SwissAddOnDB.GeneralConf();
+                    genConf.ConnectionString = new SqlConnStringBuilder();
+                    genConf.ConnectionString.Database = "";
+                    genConf.ConnectionString.Password = "";
+                    genConf.ConnectionString.Server = "";
+                    genConf.ConnectionString.UserID = "";
+                    genConf.ConnectionString.Authentication = false;
+                    genConf.Save();
                 }
 
                 bool ok = false;
-                ret = wm.ConnectionString;
+                ret = genConf.ConnectionString;
                 if (!string.IsNullOrEmpty(ret.Server))
                 {
                     ret.Server = B1Connector.GetB1Connector().Company.Server;
@@ -107,7 +107,7 @@ namespace BelreLio.DBConnection
                 {
                     // non existing settings, get the current DB and other
                     // and fill into the sql datbase
-                    Debug.WriteMessage("Sql connection string is not valid. Server: " + wm.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
+                    Debug.WriteMessage("Sql connection string is not valid. Server: " + genConf.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
                     DefineCon dc = new DefineCon();
                     // Five attemts for defining a valid sql connection string
                     for (int i = 0; i < 5 && !ok; ++i)
@@ -123,10 +123,10 @@ namespace BelreLio.DBConnection
                                 if (TestConnection(ret))
                                 {
                                     ok = true;
-                                    wm.ConnectionString = ret;
-                                    Debug.WriteMessage("New sql connection string settings. Server: " + wm.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
+                                    genConf.ConnectionString = ret;
+                                    Debug.WriteMessage("New sql connection string settings. Server: " + genConf.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
                                     
-wm.Save();
+genConf.Save();
                                 }
                             }
                         }
@@ -136,9 +136,9 @@ wm.Save();
                             if (TestConnection(ret))
                             {
                                 ok = true;
-                                wm.ConnectionString = ret;
-                                Debug.WriteMessage("New sql connection string settings. Server: " + wm.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
-                                wm.Save();
+                                genConf.ConnectionString = ret;
+                                Debug.WriteMessage("New sql connection string settings. Server: " + genConf.ConnectionString.Server.ToLower(), Debug.DebugLevel.Always);
+                                genConf.Save();
                             }
                         }
                     }                    
@@ -151,11 +151,11 @@ wm.Save();
                         throw new ConnectionException("Could not create connection, contact your partner to get support!");
                 }
 
-                if (wm.EnableMemoryOptimization)
+                if (genConf.EnableMemoryOptimization)
                 {
                     // timer settings
-                    Int32 memorySizeMB = wm.MemorySize;
-                    Int32 memoryRefreshTime = wm.MemoryRefresh;
+                    Int32 memorySizeMB = genConf.MemorySize;
+                    Int32 memoryRefreshTime = genConf.MemoryRefresh;
 
                     if (memoryTimer == null)
                     {

@@ -78,21 +78,21 @@ namespace BelreLio.DI
                 oUT.TableType = tableType;
                 int res = 0;
 
-                bool addsucceeded = true;
+                bool retry = true;
                 // Only a thrown exception causes another attempt, with no limit on attempts; a
                 // nonzero return code ends the loop and is handled below.
-                while (addsucceeded)
+                while (retry)
                 {
                     try
                     {
                         Thread.Sleep(TT_timeout);
                         res = oUT.Add();
-                        addsucceeded = false;
+                        retry = false;
                     }
                     catch (Exception ex)
                     {
                         Debug.WriteMessage("Error on add UserTable: " + ex.Message,Debug.DebugLevel.Exception);
-                        addsucceeded = true;
+                        retry = true;
                     }
                 }
 
@@ -212,19 +212,19 @@ namespace BelreLio.DI
 
             int res = 0;
 
-            bool addsucceeded = true;
-            while (addsucceeded)
+            bool retry = true;
+            while (retry)
             {
                 try
                 {
                     Thread.Sleep(TT_timeout);
                     res = oUserFieldMD.Add();
-                    addsucceeded = false;
+                    retry = false;
                 }
                 catch (Exception ex)
                 {
                     Debug.WriteMessage("Error on add Field (" + fieldName + "): " + ex.Message, Debug.DebugLevel.Exception);
-                    addsucceeded = true;
+                    retry = true;
                 }
             }
 
@@ -276,19 +276,19 @@ namespace BelreLio.DI
 
             int res = 0;
 
-            bool addsucceeded = true;
-            while (addsucceeded)
+            bool retry = true;
+            while (retry)
             {
                 try
                 {
                     Thread.Sleep(TT_timeout);
                     res = oUT.Remove();
-                    addsucceeded = false;
+                    retry = false;
                 }
                 catch (Exception ex)
                 {
                     Debug.WriteMessage("Error on removeTable: " + ex.Message, Debug.DebugLevel.Exception);
-                    addsucceeded = true;
+                    retry = true;
                 }
             }
             if (res == -1120)
@@ -361,17 +361,17 @@ namespace BelreLio.DI
             }
             else
             {
-                var qte = (Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.BoRecordset);
+                var oRS = (Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.BoRecordset);
                 try
                 {
                     if (Global.DbType == Global.DATABASE.HANA)
                         query = Utils.Hana.ConvertSqlQuery2HanaQuery(query);
 
-                    qte.DoQuery(query);
+                    oRS.DoQuery(query);
 
                     // A failure here is only logged, so code stays empty and the add below goes
                     // ahead with an empty Code.
-                    code = (string)qte.Fields.Item("MAX").Value != "" ? (int.Parse((string)qte.Fields.Item("MAX").Value) + 1).ToString().PadLeft(8, '0') : "1".PadLeft(8, '0');
+                    code = (string)oRS.Fields.Item("MAX").Value != "" ? (int.Parse((string)oRS.Fields.Item("MAX").Value) + 1).ToString().PadLeft(8, '0') : "1".PadLeft(8, '0');
                 }
                 catch (Exception ex)
                 {
@@ -379,8 +379,8 @@ namespace BelreLio.DI
                 }
                 finally
                 {
-                    ComObjects.FinalRelease(qte);
-                    qte = null;
+                    ComObjects.FinalRelease(oRS);
+                    oRS = null;
                     GC.WaitForPendingFinalizers();
                     GC.Collect();
                 }
@@ -416,8 +416,8 @@ namespace BelreLio.DI
 
             int res = 0;
 
-            bool addsucceeded = true;
-            while (addsucceeded)
+            bool retry = true;
+            while (retry)
             {
                 try
                 {
@@ -426,12 +426,12 @@ namespace BelreLio.DI
                     TimeSpan sesTime = System.DateTime.Now - before;
 
                     res = oUserTable.Add();
-                    addsucceeded = false;
+                    retry = false;
                 }
                 catch (Exception ex)
                 {
                     Debug.WriteMessage("Error on addDataUnsafe" + ex.Message, Debug.DebugLevel.Exception);
-                    addsucceeded = true;
+                    retry = true;
                 }
             }
             if (res == -1120)
@@ -484,19 +484,19 @@ namespace BelreLio.DI
 
             int res1 = 0;
 
-            bool addsucceeded = true;
-            while (addsucceeded)
+            bool retry = true;
+            while (retry)
             {
                 try
                 {
                     Thread.Sleep(TT_timeout);
                     res1 = oUserTable.Update();
-                    addsucceeded = false;
+                    retry = false;
                 }
                 catch (Exception ex)
                 {
                     Debug.WriteMessage("Error on userTable update: " + ex.Message, Debug.DebugLevel.Exception);
-                    addsucceeded = true;
+                    retry = true;
                 }
             }
 
@@ -562,19 +562,19 @@ namespace BelreLio.DI
 
             int res = 0;
 
-            bool addsucceeded = true;
-            while (addsucceeded)
+            bool retry = true;
+            while (retry)
             {
                 try
                 {
                     Thread.Sleep(TT_timeout);
                     res = tempUserField.Remove();
-                    addsucceeded = false;
+                    retry = false;
                 }
                 catch (Exception ex)
                 {
                     Debug.WriteMessage("Error on userFieldRemove: " + ex.Message, Debug.DebugLevel.Exception);
-                    addsucceeded = true;
+                    retry = true;
                 }
             }
 

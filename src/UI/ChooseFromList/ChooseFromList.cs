@@ -499,9 +499,8 @@ namespace BelreLio.UI.ChooseFromList
                 node.Value = node.Value.Replace("$path$", Global.BaseDirectory);
             }
             ((XmlAttribute)(xDoc.SelectSingleNode("/Application/forms/action/form/@uid"))).Value = uid;
-            XmlNode two = BelreLio.Utils.UIScaling.ResizeForm(xDoc.SelectSingleNode("/Application"));
-            string xmlpart2 = two.OuterXml;
-            UI.Components.Form.GetFormFromXML(xmlpart2);
+            XmlNode scaledApplication = BelreLio.Utils.UIScaling.ResizeForm(xDoc.SelectSingleNode("/Application"));
+            UI.Components.Form.GetFormFromXML(scaledApplication.OuterXml);
         }
     }
 }

@@ -65,24 +65,24 @@ namespace BelreLio.UI.Components
         {
             get
             {
-                GridColumn sapGridColumn = null;
+                GridColumn specificGridColumn = null;
                 switch (Type)
                 {
                     case GridColumn.Types.TextEdit:
-                        sapGridColumn = new TextEditGridColumn(grid, new TextEditGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
+                        specificGridColumn = new TextEditGridColumn(grid, new TextEditGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
                         break;
                     case GridColumn.Types.CheckBox:
-                        sapGridColumn = new CheckBoxGridColumn(grid, new CheckBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
+                        specificGridColumn = new CheckBoxGridColumn(grid, new CheckBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
                         break;
                     case GridColumn.Types.ComboBox:
-                        sapGridColumn = new ComboBoxGridColumn(grid, new ComboBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
+                        specificGridColumn = new ComboBoxGridColumn(grid, new ComboBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
                         break;
                     case GridColumn.Types.PictureBox:
-                        sapGridColumn = new PictureBoxGridColumn(grid, new PictureBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
+                        specificGridColumn = new PictureBoxGridColumn(grid, new PictureBoxGridColumnSAP(form, grid, sapGrid, this.sapGridColumn));
                         break;
                 }
 
-                return sapGridColumn;
+                return specificGridColumn;
             }
         }
 

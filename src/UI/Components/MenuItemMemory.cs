@@ -104,15 +104,15 @@ namespace BelreLio.UI.Components
 			xmlDoc.AppendChild(xmlNodeHeader);
 
 			// Create new application element.
-			System.Xml.XmlNode xmlNodeMenus = xmlDoc.CreateElement("Application");
-			xmlDoc.AppendChild(xmlNodeMenus);
+			System.Xml.XmlNode xmlNodeApplication = xmlDoc.CreateElement("Application");
+			xmlDoc.AppendChild(xmlNodeApplication);
 
 			// Create new menus element
-			XmlNode xmlNodeApp = xmlDoc.CreateElement("Menus");
-			xmlNodeMenus.AppendChild(xmlNodeApp);
+			XmlNode xmlNodeMenus = xmlDoc.CreateElement("Menus");
+			xmlNodeApplication.AppendChild(xmlNodeMenus);
 			XmlElement xmlNodeAction = xmlDoc.CreateElement("action");
 			xmlNodeAction.SetAttribute("type", "add");
-			xmlNodeApp.AppendChild(xmlNodeAction);
+			xmlNodeMenus.AppendChild(xmlNodeAction);
 
 			// This entry is written in an add action of its own Menus element under Application,
 			// with its sub menu nested inside it.

@@ -55,13 +55,13 @@ namespace BelreLio.UI.Components
 			xmlDoc.AppendChild(xmlNodeHeader);
 
 			// Create new application element.
-			System.Xml.XmlNode xmlNodeMenus = xmlDoc.CreateElement("Application");
-			xmlDoc.AppendChild(xmlNodeMenus);
+			System.Xml.XmlNode xmlNodeApplication = xmlDoc.CreateElement("Application");
+			xmlDoc.AppendChild(xmlNodeApplication);
 
 			// Only the sub menu tree is written, since this entry already exists in the client.
 			if (this.SubMenus != null)
 			{
-				this.SubMenus.ToXml(xmlNodeMenus, xmlDoc);
+				this.SubMenus.ToXml(xmlNodeApplication, xmlDoc);
 			}
 
 			// With no sub menu, an Application element with no children is sent.

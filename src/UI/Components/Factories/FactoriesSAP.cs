@@ -1404,26 +1404,26 @@ namespace BelreLio.UI.Components.Factories
 
         public LinkedButton LinkedButton_GetFromUID(Form form, string uniqueId)
         {
-            LinkedButton newEditText = new LinkedButton(true);
-            newEditText.SAPObject = B1Connector.GetB1Connector().Application.Forms.Item(form.UniqueID).Items.Item(uniqueId);
-            if (newEditText.SAPObject == null)
+            LinkedButton newLinkedButton = new LinkedButton(true);
+            newLinkedButton.SAPObject = B1Connector.GetB1Connector().Application.Forms.Item(form.UniqueID).Items.Item(uniqueId);
+            if (newLinkedButton.SAPObject == null)
             {
                 throw new CouldNotCreateObjectException("LinkedButton with unique id " + uniqueId + " not found");
             }
-            newEditText.FormUniqueId = form.UniqueID;
-            newEditText.FormType = form.Type;
-            newEditText.Form = form;
-            return newEditText;
+            newLinkedButton.FormUniqueId = form.UniqueID;
+            newLinkedButton.FormType = form.Type;
+            newLinkedButton.Form = form;
+            return newLinkedButton;
         }
 
         public LinkedButton LinkedButton_GetFromSAPObject(Form form, SAPbouiCOM.Item item)
         {
-            LinkedButton newEditText = new LinkedButton(true);
-            newEditText.SAPObject = item;
-            newEditText.FormUniqueId = form.UniqueID;
-            newEditText.FormType = form.Type;
-            newEditText.Form = form;
-            return newEditText;
+            LinkedButton newLinkedButton = new LinkedButton(true);
+            newLinkedButton.SAPObject = item;
+            newLinkedButton.FormUniqueId = form.UniqueID;
+            newLinkedButton.FormType = form.Type;
+            newLinkedButton.Form = form;
+            return newLinkedButton;
         }
 
         public LinkedButton LinkedButton_GetFromXML(Form form, System.Xml.XmlNode node)

@@ -511,9 +511,9 @@ namespace BelreLio.UI.Components.Factories
         /// </summary>
         public ValidValue ValidValue_GetFromXml(XmlNode node)
         {
-            ValidValue radio = new ValidValue();
-            radio.FromXml(node);
-            return radio;
+            ValidValue validValue = new ValidValue();
+            validValue.FromXml(node);
+            return validValue;
         }
 
         public IValidValue ValidValue_GetInternal(SAPbouiCOM.ValidValue sapVal)

@@ -533,21 +533,21 @@ namespace BelreLio.UI.EventHandling.ItemEvents
         {
             bubbleEvent = bubbleEvent;
             string colId = pVal.ColUID;
-            string formId = pVal.FormTypeEx;
+            string formType = pVal.FormTypeEx;
             string itemId = pVal.ItemUID;
             int itemEventType = (int)pVal.EventType;
             int formMode = pVal.FormMode;
             bool isItemEvent = colId == "";
-            bool isFormEvent = formId == "";
+            bool isFormEvent = formType == "";
 
             // Order here differs from the internal overload: item with the current mode comes
             // before column with the current mode.
-            string[] keys = { isItemEvent ? "" : formId + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + -1 //Most Specific
-                                , formId + Delimeter + formUID + Delimeter + itemId + "%_|ç%_|ç" +  itemEventType + Delimeter + -1
-                                , formId + Delimeter + formUID + Delimeter + itemId  + "%_|ç%_|ç"+ itemEventType + Delimeter + formMode
-                                , isItemEvent ? "" : formId + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + formMode
-                                , isFormEvent ? "" : formId + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + -1
-                                , isFormEvent ? "" : formId + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter +  formMode
+            string[] keys = { isItemEvent ? "" : formType + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + -1 //Most Specific
+                                , formType + Delimeter + formUID + Delimeter + itemId + "%_|ç%_|ç" +  itemEventType + Delimeter + -1
+                                , formType + Delimeter + formUID + Delimeter + itemId  + "%_|ç%_|ç"+ itemEventType + Delimeter + formMode
+                                , isItemEvent ? "" : formType + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + formMode
+                                , isFormEvent ? "" : formType + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + -1
+                                , isFormEvent ? "" : formType + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter +  formMode
                                 , "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + -1
                                 , "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + formMode
                             };

@@ -421,7 +421,7 @@ namespace BelreLio.UI.EventHandling.ItemEvents
             // The first key targets column-bound handlers and is "" when the click has no column.
             // The literal pair of separators in the second key leaves the column segment empty, so
             // it matches item-wide registrations as ToString builds them.
-            string[] types = new string[]
+            string[] keys = new string[]
                 {
                     pVal.ColUID == "" ? "" : pVal.FormUID + Delimeter + pVal.ItemUID + Delimeter + pVal.ColUID + Delimeter + (int)pVal.EventType,
                     pVal.FormUID + Delimeter + pVal.ItemUID + "%_|ç%_|ç" + (int)pVal.EventType
@@ -429,13 +429,13 @@ namespace BelreLio.UI.EventHandling.ItemEvents
 
             // Column-specific handlers run before item-wide ones. Both run when both are
             // registered.
-            foreach (string t in types)
+            foreach (string key in keys)
             {
-                if (eventListeners.ContainsKey(t))
+                if (eventListeners.ContainsKey(key))
                 {
                     // The non-short-circuit & still runs the second key's handlers after a false
                     // result, and any false keeps bubbleEvent false.
-                    bubbleEvent = bubbleEvent & Execute(t, new RightClickSAPEventParameter(pVal));
+                    bubbleEvent = bubbleEvent & Execute(key, new RightClickSAPEventParameter(pVal));
                 }
             }
         }

@@ -50,17 +50,17 @@ namespace BelreLio.UI.EventHandling.MenuEvents
         /// </summary>
         internal bool HandleEvent(string menuUniqueId)
         {
-            bool beforeAction = true;
+            bool bubbleEvent = true;
             string str = menuUniqueId + Delimeter;
             if (this.eventListeners.ContainsKey(str))
             {
-                beforeAction &= this.Execute(str, new MenuWebEventParameter(true, false, menuUniqueId));
-                if (beforeAction && this.eventListeners.ContainsKey(str))
+                bubbleEvent &= this.Execute(str, new MenuWebEventParameter(true, false, menuUniqueId));
+                if (bubbleEvent && this.eventListeners.ContainsKey(str))
                 {
                     this.Execute(str, new MenuWebEventParameter(false, false, menuUniqueId));
                 }
             }
-            return beforeAction;
+            return bubbleEvent;
         }
 
         private void HandleEvent(ref SAPbouiCOM.MenuEvent pVal, ref bool bubbleEvent)
