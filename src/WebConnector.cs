@@ -66,7 +66,7 @@ namespace BelreLio
 			Global.BaseDirectory = baseDir;
 			int result = B1Connector.Connect(username, pw, server, db, dbUser, dbPW, trusted);
 			// Read even on success, so ConnectionErrMsg always reflects the last DI call.
-			connectionErrorMsg = ((Company)B1Connector.GetB1Connector().Company).GetLastErrorDescription();
+			connectionErrorMsg = B1Connector.GetB1Connector().Company.GetLastErrorDescription();
 			Debug.WriteMessage("Connected to SAP B1 DI: Code " + result + " " + connectionErrorMsg, Debug.DebugLevel.Always);
 			// Maps raw DI return codes onto ConnectResult. -116 counts as OK, the same as 0.
 			// Unlisted codes become NotDefined. The returned int is the enum value, so 0 means OK.
@@ -514,7 +514,7 @@ namespace BelreLio
 		{
 			try
 			{
-				return ((Company)B1Connector.GetB1Connector().Company).UserName;
+				return B1Connector.GetB1Connector().Company.UserName;
 			}
 			catch (Exception ex)
 			{
@@ -527,7 +527,7 @@ namespace BelreLio
 		{
 			try
 			{
-				return ((Company)B1Connector.GetB1Connector().Company).CompanyName;
+				return B1Connector.GetB1Connector().Company.CompanyName;
 			}
 			catch (Exception ex)
 			{

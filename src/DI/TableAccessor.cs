@@ -198,7 +198,7 @@ namespace BelreLio.DI
                 foreach (string value in validValues.Keys)
                 {
 
-                    oUserFieldMD.ValidValues.Value = value.ToString();
+                    oUserFieldMD.ValidValues.Value = value;
                     oUserFieldMD.ValidValues.Description = validValues[value];
                     oUserFieldMD.ValidValues.Add();
                 }

@@ -42,7 +42,7 @@ namespace BelreLio.Utils
             string strOut = "";
             // Versions below 880000 use the older query, which has no street number or contact
             // name columns.
-            int ver = ((ICompany)B1Connector.GetB1Connector().Company).Version;
+            int ver = B1Connector.GetB1Connector().Company.Version;
 
             // Only the card code is required. An empty address code falls back to the partner's
             // default address below.

@@ -264,10 +264,10 @@ namespace BelreLio.Utils
 					string column = items.Length >= 3 ? items[2] : "";
 
 					//Aktuelle Zeile im Grid
-					row = (items.Length >= 4 && (string)items[3] != "") ? int.Parse(items[3]) : row;
+					row = (items.Length >= 4 && items[3] != "") ? int.Parse(items[3]) : row;
 
 					//Dient dazu auf den ValueKey zuzugreifen.
-					bool getKey = (items.Length >= 5 && (string)items[4] == "K")					
+					bool getKey = (items.Length >= 5 && items[4] == "K")					
 						;
 
 

@@ -882,7 +882,7 @@ namespace BelreLio.UI.Components
 			// 3 row elements with 2 cell elements each.
 			foreach (KeyValuePair<string, GridColumn> kv in Columns)
 			{
-				GridColumn col = kv.Value as GridColumn;
+				GridColumn col = kv.Value;
 				count = col.Cells.Count;
 				col.ToFrameworkXml(gridColumns);
 			}
@@ -912,7 +912,7 @@ namespace BelreLio.UI.Components
 
 				foreach (KeyValuePair<string, GridColumn> kv in Columns)
 				{
-					GridColumn col = kv.Value as GridColumn;
+					GridColumn col = kv.Value;
 
 					XmlElement gridRowCell = xdoc.CreateElement("cell");
 

@@ -35,7 +35,7 @@ namespace BelreLio.UI.Components
 
             menu.ToXml(rootChild, xmlDoc);
 
-            return xmlDoc.OuterXml.ToString();
+            return xmlDoc.OuterXml;
         }
 
         /// <summary>

@@ -136,7 +136,7 @@ namespace BelreLio.UI.Components
             // Read from the old internal object before it is replaced, since the new one may hold
             // a different value.
             string oldVal = Value;
-            internalDatasource = this.internalDatasource = Global.Factories.UserDatasource_GetInternal(value);
+            internalDatasource = Global.Factories.UserDatasource_GetInternal(value);
             // The old value is written back only for instances not created from a UID, and only
             // when the old value is non-empty.
             if (!createdFromUid && oldVal != "")

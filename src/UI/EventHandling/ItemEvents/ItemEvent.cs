@@ -531,7 +531,6 @@ namespace BelreLio.UI.EventHandling.ItemEvents
         /// </summary>
         private void HandleEvent(string formUID, ref SAPbouiCOM.ItemEvent pVal, ref bool bubbleEvent)
         {
-            bubbleEvent = bubbleEvent;
             string colId = pVal.ColUID;
             string formType = pVal.FormTypeEx;
             string itemId = pVal.ItemUID;

@@ -417,7 +417,6 @@ namespace BelreLio.UI.EventHandling.ItemEvents
         // RightClick Event-Entrance
         private void HandleEvent(ref ContextMenuInfo pVal, ref bool bubbleEvent)
         {
-            bubbleEvent = bubbleEvent;
             // The first key targets column-bound handlers and is "" when the click has no column.
             // The literal pair of separators in the second key leaves the column segment empty, so
             // it matches item-wide registrations as ToString builds them.

@@ -20,14 +20,12 @@ namespace BelreLio.UI.EventHandling.MenuEvents
         internal MenuContainer(string uniqueId, bool beforeAction, MenuEventHandler del) : base("", beforeAction)
         {
             this.eventHandler = del;
-            this.menuUID = "";
             this.menuUID = uniqueId;
         }
 
         internal MenuContainer(string uniqueId, MenuEventHandler del) : base("", false)
         {
             this.eventHandler = del;
-            this.menuUID = "";
             this.menuUID = uniqueId;
         }
 
