@@ -213,9 +213,7 @@ genConf.Save();
                 }
 
                 // Use the sqlconnection builder for connecting
-                string connectionString = sql.ConnectionString;
-                // Create new sql connection with default connection string
-                conn = new SqlConnection(connectionString);
+                conn = new SqlConnection(sql.ConnectionString);
                 // Open connection
                 conn.Open();
             }

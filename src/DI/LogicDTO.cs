@@ -116,29 +116,25 @@ namespace BelreLio.DI
         {
             IDTO dto1 = DataDTO.MoveFirst();
             // The runtime type must have a public constructor that takes the DTO.
-            ILogicDTO dto2 = (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
-            return dto2;
+            return (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
         }
 
         public ILogicDTO MoveLast()
         {
             IDTO dto1 = DataDTO.MoveLast();
-            ILogicDTO dto2 = (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
-            return dto2;
+            return (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
         }
 
         public ILogicDTO MovePrevious()
         {
             IDTO dto1 = DataDTO.MovePrevious();
-            ILogicDTO dto2 = (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
-            return dto2;
+            return (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
         }
 
         public ILogicDTO MoveNext()
         {
             IDTO dto1 = DataDTO.MoveNext();
-            ILogicDTO dto2 = (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
-            return dto2;
+            return (ILogicDTO)Activator.CreateInstance(this.GetType(), dto1);
         }
         #endregion//IDTO
 

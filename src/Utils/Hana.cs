@@ -102,8 +102,7 @@ namespace BelreLio.Utils {
             string factoryName = "System.Data.Odbc";
             var f = System.Data.Common.DbProviderFactories.GetFactory(factoryName);
             var c = f.CreateConnection();
-            DbCommand cmd = c.CreateCommand();
-            return cmd;
+            return c.CreateCommand();
         }
 
         /// <summary>

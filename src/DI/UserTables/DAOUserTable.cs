@@ -151,8 +151,7 @@ namespace BelreLio.DI.UserTables
                     {
                         if (Global.DbType == Global.DATABASE.HANA)
                         {
-                            string tempSQlStatement = Hana.ConvertSqlQuery2HanaQuery(query);
-                            query = tempSQlStatement;
+                            query = Hana.ConvertSqlQuery2HanaQuery(query);
                         }
 
                         res = (SAPbobsCOM.Recordset)B1Connector.GetB1Connector().Company.GetBusinessObject(BoObjectTypes.BoRecordset);

@@ -46,8 +46,7 @@ namespace BelreLio.DI.UserTables
                     if (String.IsNullOrEmpty(code)) return "";
                     // Strips the padding, so "00000042" becomes "42". Non-numeric codes, or values
                     // beyond the int range, are returned as stored.
-                    int z = int.Parse(code);
-                    return z.ToString();
+                    return int.Parse(code).ToString();
                 }
                 catch (Exception ex)
                 {

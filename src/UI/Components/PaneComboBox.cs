@@ -63,8 +63,7 @@ namespace BelreLio.UI.Components
         public static PaneComboBox CreateNew()
         {
             // The new item is not bound to a SAP object yet, so only the backup fields are in use.
-            PaneComboBox item = new PaneComboBox(false);
-            return item;
+            return new PaneComboBox(false);
         }
 
         /// <summary>

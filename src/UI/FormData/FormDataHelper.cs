@@ -134,9 +134,7 @@ namespace BelreLio.UI.FormData
             SystemDatasource ds = form.SystemDataSources[tableName];
 
             // Always offset 0, whatever the row argument is.
-            string value = ds.GetValue(fieldName, 0).Trim(); // Appears to contain whitespaces at the end
-
-            return value;
+            return ds.GetValue(fieldName, 0).Trim(); // Appears to contain whitespaces at the end
         }
 
         /// <summary>

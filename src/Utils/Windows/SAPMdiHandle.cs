@@ -254,14 +254,13 @@ namespace BelreLio.Utils.Windows
 
 			foreach (IntPtr hwnd in mdiHandles) {
 				WindowEnumDelegate myCallBack = new WindowEnumDelegate( WindowEnumProc );
-				IntPtr myHwnd = hwnd;
 				if (myCB == null)
 					myCB = new WindowEnumDelegate(delegate(IntPtr hwnd2, Int32 lParam) {
 								childs[hwnd2] = GetText(hwnd2);
 								return true;
 							});
 
-				EnumChildWindows( myHwnd, myCB, 0);
+				EnumChildWindows( hwnd, myCB, 0);
 			}
 
 			return childs;

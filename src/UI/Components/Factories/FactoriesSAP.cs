@@ -781,8 +781,7 @@ namespace BelreLio.UI.Components.Factories
                 throw new CouldNotCreateObjectException("Data column with unique id " + colUniqueId + " not found");
             }
             
-            DataColumn dataColumn = new DataColumn(sapDataColumn);
-            return dataColumn;
+            return new DataColumn(sapDataColumn);
         }
 
         public DataColumn DataColumn_GetFromSAPObject(SAPbouiCOM.DataColumn sapDataColumn)
@@ -834,8 +833,7 @@ namespace BelreLio.UI.Components.Factories
                 throw new CouldNotCreateObjectException("DataTable with unique id " + uniqueId + " not found");
             }
             
-            DataTable newDataTable = new DataTable(sapDataTable);
-            return newDataTable;
+            return new DataTable(sapDataTable);
         }
 
         public DataTable DataTable_GetFromSAPObject(SAPbouiCOM.DataTable source)

@@ -78,9 +78,7 @@ namespace BelreLio.UI.Components.Windows.Data
             }
             get
             {
-                System.Drawing.Rectangle rec = new System.Drawing.Rectangle(this.left, this.top, this.width, this.height);
-
-                return rec;
+                return new System.Drawing.Rectangle(this.left, this.top, this.width, this.height);
             }
         }
     }
