@@ -195,7 +195,7 @@ namespace BelreLio.UI.Components
             {
                 throw new OperationNotAllowedException("Invalid operation on a unloaded matrix.");
             }
-			sapMatrixColumn.TitleObject.Click((SAPbouiCOM.BoCellClickType)clickType, 0);
+			sapMatrixColumn.TitleObject.Click((SAPbouiCOM.BoCellClickType)clickType, (int)Modifier.None);
         }
 
         public void ClickOnTitle()
@@ -204,7 +204,7 @@ namespace BelreLio.UI.Components
             {
                 throw new OperationNotAllowedException("Invalid operation on a unloaded matrix.");
             }
-            sapMatrixColumn.TitleObject.Click(SAPbouiCOM.BoCellClickType.ct_Regular, 0);
+            sapMatrixColumn.TitleObject.Click(SAPbouiCOM.BoCellClickType.ct_Regular, (int)Modifier.None);
         }
 
         #endregion

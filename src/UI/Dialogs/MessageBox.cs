@@ -65,7 +65,7 @@ namespace BelreLio.UI.Dialogs
         public MessageBox.Buttons Show(string message, string btn1Caption)
         {
             // A single button is always the default button 1.
-            return (MessageBox.Buttons) B1Connector.GetB1Connector().Application.MessageBox(message, 1, btn1Caption, "", "");
+            return (MessageBox.Buttons) B1Connector.GetB1Connector().Application.MessageBox(message, (int) MessageBox.Buttons.Button1, btn1Caption, "", "");
         }
 
         public MessageBox.Buttons Show(string message, string btn1Caption, string btn2Caption, MessageBox.Buttons defaultButton)

@@ -482,13 +482,13 @@ namespace BelreLio.UI.EventHandling.ItemEvents
             // Candidate keys run from most to least specific: column, item, form type, then all
             // forms. Each level is tried with mode -1 (any mode) before the current mode. When
             // colUID is empty, the column slots hold an empty string instead of a column key.
-            string[] keys = {(colUID == "") ? "" : formType + Delimeter + formUID + Delimeter + itemUID + Delimeter + colUID + Delimeter + (int)eventType + Delimeter + -1 //Most Specific
-                                , formType + Delimeter + formUID + Delimeter + itemUID +  "%_|ç%_|ç"+ (int)eventType + Delimeter + -1
+            string[] keys = {(colUID == "") ? "" : formType + Delimeter + formUID + Delimeter + itemUID + Delimeter + colUID + Delimeter + (int)eventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL //Most Specific
+                                , formType + Delimeter + formUID + Delimeter + itemUID +  "%_|ç%_|ç"+ (int)eventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , colUID == "" ? "" : formType + Delimeter + formUID + Delimeter + itemUID + Delimeter + colUID + Delimeter + (int)eventType + Delimeter + (int)formMode
                                 , formType + Delimeter + formUID + Delimeter + itemUID+ "%_|ç%_|ç"+  (int)eventType + Delimeter + (int)formMode
-                                , formType == "" ? "" : formType+ "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter + -1
+                                , formType == "" ? "" : formType+ "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , formType == "" ? "" : formType+ "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter +  (int)formMode
-                                , "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter + -1
+                                , "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , "%_|ç%_|ç%_|ç%_|ç"+ (int)eventType + Delimeter + (int)formMode
                             };
 
@@ -541,13 +541,13 @@ namespace BelreLio.UI.EventHandling.ItemEvents
 
             // Order here differs from the internal overload: item with the current mode comes
             // before column with the current mode.
-            string[] keys = { isItemEvent ? "" : formType + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + -1 //Most Specific
-                                , formType + Delimeter + formUID + Delimeter + itemId + "%_|ç%_|ç" +  itemEventType + Delimeter + -1
+            string[] keys = { isItemEvent ? "" : formType + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL //Most Specific
+                                , formType + Delimeter + formUID + Delimeter + itemId + "%_|ç%_|ç" +  itemEventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , formType + Delimeter + formUID + Delimeter + itemId  + "%_|ç%_|ç"+ itemEventType + Delimeter + formMode
                                 , isItemEvent ? "" : formType + Delimeter + formUID + Delimeter + itemId + Delimeter + colId + Delimeter + itemEventType + Delimeter + formMode
-                                , isFormEvent ? "" : formType + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + -1
+                                , isFormEvent ? "" : formType + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , isFormEvent ? "" : formType + "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter +  formMode
-                                , "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + -1
+                                , "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + (int)Components.ModeComponent.FormModes.ALL
                                 , "%_|ç%_|ç%_|ç%_|ç" + itemEventType + Delimeter + formMode
                             };
             int i = 0;
