@@ -53,10 +53,12 @@ namespace BelreLio.Tests
                 DataTable table = DataTable.GetFromUID(form, "DT_LINES");
                 table.Columns.Add("Item", DataColumn.DataColumnTypes.AlphaNumeric, 20);
                 table.Columns.Add("Qty", DataColumn.DataColumnTypes.Integer);
-                table.Rows.Add(2);
-                table.SetValue("Item", 1, "Screw");
-                table.SetValue("Qty", 1, "40");
+                table.Rows.Add();
+                table.SetValue("Item", 0, "Screw");
+                table.SetValue("Qty", 0, "40");
+                table.Rows.Add(0);
                 Assert.Equal(2, table.Rows.Count);
+                Assert.Equal("", table.GetValue("Item", 0));
                 Assert.Equal("40", table.GetValue(1, 1));
                 Assert.Equal(DataColumn.DataColumnTypes.Integer, DataColumn.GetFromUID(table, "Qty").Type);
 

@@ -109,7 +109,8 @@ namespace BelreLio.Tests
             {
                 DataTable lines = DataTable.GetFromUID(form, "DT_LINES");
                 lines.Columns.Add("Part", DataColumn.DataColumnTypes.AlphaNumeric, 30);
-                lines.Rows.Add(2);
+                lines.Rows.Add();
+                lines.Rows.Add();
                 Grid grid = Grid.GetFromUID(form, "grdLines");
                 grid.DataTable = lines;
                 var onGrid = new ChooseFromList(new ChooseFromList.DefaultSQLQuery(PartsQuery), "Title", true, true, grid, "Part");

@@ -48,7 +48,8 @@ namespace BelreLio.Tests
 
                 Assert.Equal("WHERE \"CardName\" IN ('O''Brien', 'Zweite AG') AND \"Balance\" > 1234.50 + 0 AND \"CardType\" = 'S' AND \"Active\" = 'Y' -- Supplier ", query);
                 Assert.Equal("Zweite AG", cards.GetValue("CardName", 1));
-                DataTable.GetFromUID(form, "DT_ROWS").Rows.Add(2);
+                DataTable.GetFromUID(form, "DT_ROWS").Rows.Add();
+                DataTable.GetFromUID(form, "DT_ROWS").Rows.Add();
                 ParameterWriter.WriteFormParameter(form, "grdRows", "Name", 1, "Erste");
                 Assert.Equal("'Erste' ''", ParameterReader.ReplaceStringParameter("BLT_PAR1", "[%A;grdRows;Name] [%A;grdRows;Name;2]"));
                 Assert.Throws<Exception>(() => ParameterReader.ReadFormParameter(form, "lnkCard"));

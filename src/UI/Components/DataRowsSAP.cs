@@ -9,10 +9,12 @@ namespace BelreLio.UI.Components
     class DataRowsSAP : IDataRows
     {
         protected SAPbouiCOM.DataRows rows;
+        protected SAPbouiCOM.DataTable table;
 
         internal DataRowsSAP(SAPbouiCOM.DataTable item)
         {
             this.rows = item.Rows;
+            this.table = item;
         }
         public void Add()
         {
@@ -22,7 +24,18 @@ namespace BelreLio.UI.Components
 
         public void Add(int rowIndex)
         {
-            this.rows.Add(rowIndex);
+            // The client only appends, so the new row is moved up to rowIndex by swapping its
+            // values with the rows above it.
+            this.rows.Add(1);
+            for (int row = this.rows.Count - 1; row > rowIndex; row--)
+            {
+                for (int col = 0; col < this.table.Columns.Count; col++)
+                {
+                    object above = this.table.GetValue(col, row - 1);
+                    this.table.SetValue(col, row - 1, this.table.GetValue(col, row));
+                    this.table.SetValue(col, row, above);
+                }
+            }
         }
 
         public void Clear()
