@@ -259,6 +259,9 @@ namespace BelreLio.Tests
                 cfl.SQL = query;
                 cfl.ShowSelectFromList(parts["Nut"]);
                 Assert.True(((SAPbouiCOM.Grid)app.Forms.Item(list.UniqueID).Items.Item("1003").Specific).Rows.IsSelected(1));
+                app.Forms.Item(list.UniqueID).Items.Item("3").Click();
+                Assert.Equal(2, chosen.Count);
+                Assert.Equal("Nut", chosen.Last().Values["Title"]);
             }
             finally
             {

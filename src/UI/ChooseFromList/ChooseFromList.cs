@@ -219,8 +219,6 @@ namespace BelreLio.UI.ChooseFromList
             this.row = row;
             uidCounter++;
             gencflID();
-
-            Global.ItemEvent += new Global.ItemEventHandler(Global_ItemEvent);
         }
 
         private void Global_ItemEvent(string fUID, ref SAPbouiCOM.ItemEvent pVal, ref bool bubbleEvent)
@@ -350,6 +348,7 @@ namespace BelreLio.UI.ChooseFromList
                 try
                 {
                     Load(formxml);
+                    Global.ItemEvent += new Global.ItemEventHandler(Global_ItemEvent);
                 }
                 catch
                 { }
@@ -408,6 +407,7 @@ namespace BelreLio.UI.ChooseFromList
             try
             {
                 Load(formxml);
+                Global.ItemEvent += new Global.ItemEventHandler(Global_ItemEvent);
             }
             catch
             { }
