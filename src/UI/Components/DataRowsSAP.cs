@@ -26,7 +26,7 @@ namespace BelreLio.UI.Components
         {
             // The client only appends, so the new row is moved up to rowIndex by swapping its
             // values with the rows above it.
-            this.rows.Add(1);
+            this.Add();
             for (int row = this.rows.Count - 1; row > rowIndex; row--)
             {
                 for (int col = 0; col < this.table.Columns.Count; col++)
